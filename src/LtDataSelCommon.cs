@@ -2,7 +2,6 @@ using System.Windows.Forms;
 
 using Quabetro.INSITE.INSITEResources;
 using Quabetro.INSITE.ClassAdi;
-using Quabetro.INSITE.LtListViewCtrl;
 using DotNetSkin.SkinControls;
 
 namespace Quabetro.INSITE.INSITEUtilities

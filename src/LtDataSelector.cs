@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Quabetro.INSITE.ClassAdi;
-using Quabetro.INSITE.LtListViewCtrl;
 using Quabetro.INSITE.INSITEResources;
 
 namespace Quabetro.INSITE.INSITEUtilities
@@ -232,7 +231,7 @@ namespace Quabetro.INSITE.INSITEUtilities
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.StrictSelector = new Quabetro.INSITE.LtListViewCtrl.LtTreeCtrl();
+            this.StrictSelector = new Quabetro.INSITE.INSITEUtilities.LtTreeCtrl();
             this.RelaxedSelector = new Quabetro.INSITE.INSITEUtilities.RelaxedModeSelector();
             this.SuspendLayout();
             // 

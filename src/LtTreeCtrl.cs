@@ -1645,7 +1645,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 if (node == null && Nodes != null && Nodes.Count > 0)
                 {
                     node = Nodes[0];
-                    if (m_FindVarData.Direction == FindVarData.SearchDirection.Up)
+                    if (m_FindVarData.Direction == FindVarData.SearchDirection.UP)
                     {
                         MessageBox.Show(InsiteConstants.MSG_NO_MATCH_FOUND);
                         return searched;
@@ -1654,7 +1654,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
                 if (node != null)
                 {
-                    if (m_FindVarData.Direction == FindVarData.SearchDirection.Up)
+                    if (m_FindVarData.Direction == FindVarData.SearchDirection.UP)
                     {
                         searched = SearchUp(m_FindVarData, node);
                     }

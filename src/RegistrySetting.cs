@@ -3,7 +3,7 @@ using System.Security.Permissions;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Quabetro.INSITE.ClassAdi;
-using Quabetro.INSITE.ClassAdi.PriKey;
+using static Quabetro.INSITE.ClassAdi.PriKey;
 
 namespace Quabetro.INSITE.INSITEUtilities
 {
