@@ -299,7 +299,7 @@ namespace Quabetro.INSITE.ApplicationFramework
 
                 //create a binaryformatter and a tcpchannel
                 BinaryServerFormatterSinkProvider bft = new BinaryServerFormatterSinkProvider();
-                bft.TypeFilterLevel = TypeFilterLevel.Low;
+                bft.TypeFilterLevel = TypeFilterLevel.Full;
                 Hashtable tcpProps = new Hashtable(2);
                 tcpProps["bindTo"] = "127.0.0.1";
                 tcpProps["port"] = 0;
