@@ -241,7 +241,15 @@ namespace Quabetro.INSITE.ClassAdi
 
         private List<ServerData.DataSetDef> Match(AdiBasePrimaryKey key, AdiBaseRecord.RecordIndexTypes index)
         {
-            return Match(key).FindAll(delegate(ServerData.DataSetDef set) { return (m_Data.IndexOf(set) & index) != 0; });
+            return Match(key).FindAll(delegate(ServerData.DataSetDef set) { return HasIndex(m_Data.IndexOf(set), index); });
+        }
+
+        /// <summary>
+        /// Whether a record's index types meet the ones asked for; asking for none narrows nothing.
+        /// </summary>
+        private static bool HasIndex(AdiBaseRecord.RecordIndexTypes types, AdiBaseRecord.RecordIndexTypes index)
+        {
+            return index == 0 || (types & index) != 0;
         }
 
         private static void AddOnce(List<string> list, string value)
@@ -348,7 +356,7 @@ namespace Quabetro.INSITE.ClassAdi
             {
                 foreach (ServerData.RecordDef record in m_Data.Records)
                 {
-                    if ((record.IndexTypes & index) != 0)
+                    if (HasIndex(record.IndexTypes, index))
                         records.Add(record.Name);
                 }
             }
