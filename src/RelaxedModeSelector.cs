@@ -512,10 +512,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             try
             {
                 InitializeComponent();
-                ServerName = serverName;
-                DataFilter = dsFilter;
-                // InitData reads m_AdiDB, which this constructor never creates, so it relies on a
-                // connection already existing.
+                // Connects to the server the way InitParams does, so InitData has a connection.
+                InitParams(serverName, dsFilter, DisplayKeyFlag, null, null);
                 InitData();
             }
             catch
@@ -589,10 +587,9 @@ namespace Quabetro.INSITE.INSITEUtilities
                         RecordCombobox.Enabled = false;
                     }
                 }
-                // DataFilter is dereferenced without a null check, unlike in the other Init
-                // methods. The "*" goes in after the auto-selection, so it does not change the
-                // selected index.
-                if (DataFilter.IncludeAstrixInRecord) RecordCombobox.Items.Insert(0,"*");
+                // The "*" goes in after the auto-selection, so it does not change the selected
+                // index.
+                if (DataFilter != null && DataFilter.IncludeAstrixInRecord) RecordCombobox.Items.Insert(0,"*");
                 if (DefaultKey != null)
                 {
                     // Guarded on the DefaultKey property, which returns the same DefaultPrimaryKey
@@ -680,8 +677,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                         // "{Active Well}", extras, server wells.
                         localWellList.Insert(0, ActiveWellStr);
                     }
-                    // The well list uses the record's asterisk flag, not a well-specific one.
-                    if (DataFilter.IncludeAstrixInRecord) localWellList.Insert(0, "*");
+                    if (DataFilter.IncludeAstrixInWell) localWellList.Insert(0, "*");
                 }
                 // Filling selects index 0, which raises SelectedIndexChanged and cascades through
                 // OnChangeWell before the default well is applied.
