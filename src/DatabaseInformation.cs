@@ -150,9 +150,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 						if( dsFilter.RealTime ) 
 						{
 							string strRun = AdiDB.CurrentRun;
-							// Writes into the first slot, so the caller must pass a list that
-							// already has at least one element; an empty list throws.
-							runs[0] = strRun;
+							runs.Add(strRun);
 							bRet = true;
 						}
                         else if ( ( ( dsFilter != null ) && ( ( dsFilter.RecordType == (int)IndexTypes.REMARK ) ||  ( dsFilter.RecordType == (int)IndexTypes.SURVEY ) ) ) )
