@@ -1927,10 +1927,10 @@ namespace Quabetro.INSITE.INSITEUtilities
             if (m_bDisposed)
                 throw new ObjectDisposedException(this.Name);
 
-            // Both strings are upper-cased when bMatchCase is true, which makes the match
-            // case-insensitive in that case. bUseWildcards has no effect. Without whole-string
+            // Both strings are upper-cased unless bMatchCase is true, so the match ignores case
+            // unless asked to match it. bUseWildcards has no effect. Without whole-string
             // matching, a substring hit is enough.
-            if (bMatchCase)
+            if (!bMatchCase)
             {
                 textNode = textNode.ToUpper();
                 searchText = searchText.ToUpper();
