@@ -108,9 +108,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
         public static void ShowExceptionMessage(IWin32Window owner, Exception excp, string caption, string fileName)
         {
-            // The out-of-memory branch logs through LogExceptionErrorNew to the given file. The
-            // execution-engine branch logs through LogExceptionError, which ignores fileName and
-            // writes to the fixed log file.
+            // Every branch logs through LogExceptionErrorNew to the given file.
             if(excp.GetType().ToString()=="System.OutOfMemoryException") //Handling memory problems
             {
                 MessageBox.Show( owner, STR_ERROR_SYSTEM_OUT_OF_MEMORY, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
@@ -120,7 +118,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             else if(excp.GetType().ToString()=="System.ExecutionEngineException") //Handles exceptional error in the exceution engine
             {
                 MessageBox.Show( owner, STR_ERROR_EXECUTING_ENGINE, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
-                LogExceptionError(fileName,excp);
+                LogExceptionErrorNew(fileName,excp);
                 Application.Exit();
             }
             // Exit does not return at once here either, so the general message and a second log
