@@ -312,10 +312,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                     return;
                 }
 
+                SetPriKey(treeNode);
+
                 // Get the next level of keyHierarchy based on the treeNode being passed in
                 int currentLevel = GetNextLevel(treeNode);
-
-                SetPriKey(treeNode);
 
                 switch ((PriKey.PrimaryKeyParts)currentLevel)
                 {
@@ -845,7 +845,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     // The sub-record level is only kept when the current key is a run descriptor.
                     // Otherwise it is stepped over to the following level. CurrentPrimaryKey must
                     // already describe treeNode before this check, which is why InitTree calls
-                    // SetPriKey straight after GetNextLevel.
+                    // SetPriKey straight before GetNextLevel.
                     if (retLevel == (int)PriKey.PrimaryKeyParts.PartSubRecord)
                     {
                         if (CurrentPrimaryKey.IsRunDescriptor == false)
