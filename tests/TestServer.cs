@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
@@ -110,6 +112,48 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 				System.Threading.Thread.Sleep(20);
 			}
 			return condition();
+		}
+
+		/// <summary>
+		/// Runs the action, closing each message box it shows; gives their texts.
+		/// </summary>
+		public static List<string> Messages(Action action)
+		{
+			List<string> texts = new List<string>();
+			Timer timer = new Timer();
+			timer.Interval = 50;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+					if (text != null)
+					{
+						texts.Add((string)text.GetValue(form));
+						form.Close();
+						break;
+					}
+				}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			return texts;
+		}
+
+		/// <summary>
+		/// A private field of an object, as the tests reach a dialog's controls.
+		/// </summary>
+		public static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
 		}
 
 		/// <summary>
