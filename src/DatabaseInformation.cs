@@ -236,7 +236,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 					}		
 					key = DatabaseInformation.GetAdiKey( adi, PriKey );					
 
-					if( ( nIncludeIndex & (int)AdiBaseRecord.RecordIndexTypes.STD ) == (int)AdiBaseRecord.RecordIndexTypes.STD )
+					if( ( nFilter & (int)AdiBaseRecord.RecordIndexTypes.STD ) == (int)AdiBaseRecord.RecordIndexTypes.STD )
 					{
 						padArray = adi.QueryPKMatches( key );
 					}

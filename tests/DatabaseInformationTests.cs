@@ -77,12 +77,17 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			DatabaseInformation.GetRecordNames(m_Adi, key, filter, ref included);
 			filter.IncludeRecord = false;
 			DatabaseInformation.GetRecordNames(m_Adi, key, filter, ref excluded);
+			DSFilter activityIndex = new DSFilter();
+			activityIndex.RecordIndex = (int)AdiBaseRecord.RecordIndexTypes.ACTIVITY;
+			List<string> indexed = new List<string>();
+			DatabaseInformation.GetRecordNames(m_Adi, key, activityIndex, ref indexed);
 
 			CollectionAssert.AreEqual(List("Well A"), wells);
 			CollectionAssert.AreEqual(List("1"), runs);
 			CollectionAssert.AreEqual(List("Time Data"), included);
 			CollectionAssert.DoesNotContain(excluded, "Time Data");
 			CollectionAssert.Contains(excluded, "Depth Data");
+			CollectionAssert.AreEqual(List("Depth Data"), indexed);
 		}
 
 		[Test]
