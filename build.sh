@@ -10,5 +10,10 @@ cp stubs/native/INSITEUtilities.Net.dll.config bin/
 xbuild /nologo /v:minimal example/Example.csproj
 xbuild /nologo /v:minimal tests/INSITEUtilities.Tests.csproj
 if [ "$1" = test ]; then
-    nunit-console -nologo bin/INSITEUtilities.Tests.dll -xml=bin/TestResult.xml
+    # The tests write the machine registry's settings; they get a registry of their own.
+    registry=$(mktemp -d)
+    status=0
+    MONO_REGISTRY_PATH=$registry nunit-console -nologo bin/INSITEUtilities.Tests.dll -xml=bin/TestResult.xml || status=$?
+    rm -rf "$registry"
+    exit $status
 fi

@@ -80,7 +80,7 @@ namespace Quabetro.INSITE.Example
 
 		private void OnStartup(object sender, StartupEventArgs e)
 		{
-			Console.WriteLine("Startup: new instance {0}", e.NewInstance);
+			Console.WriteLine("Startup: {0}, new instance {1}", ResLibWrap.GetProductName(), e.NewInstance);
 		}
 
 		private void OnShutdown(object sender, EventArgs e)
