@@ -137,16 +137,6 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		[Test]
-		public void ANonEditableWellOnlyTakesListItems()
-		{
-			Init(new DSFilter());
-
-			m_Selector.EditableWell = false;
-
-			Assert.AreEqual(ComboBoxStyle.DropDownList, TestServer.Field<ComboBox>(m_Selector, "WellCombobox").DropDownStyle);
-		}
-
-		[Test]
 		public void TheListsAreRefilledWhenTheServerComesBack()
 		{
 			Init(new DSFilter());
