@@ -69,6 +69,8 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 
 		public static string Folder;
 
+		private static int s_Writes;
+
 		/// <summary>
 		/// A fresh folder holding the server file, and the settings pointed at it.
 		/// </summary>
@@ -97,7 +99,8 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		public static void Write(string xml)
 		{
 			File.WriteAllText(FilePath, xml);
-			File.SetLastWriteTimeUtc(FilePath, DateTime.UtcNow.AddSeconds(Environment.TickCount % 1000));
+			// Each write gets its own time, however coarse the file system's clock.
+			File.SetLastWriteTimeUtc(FilePath, DateTime.UtcNow.AddSeconds(++s_Writes));
 		}
 
 		/// <summary>
