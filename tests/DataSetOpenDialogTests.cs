@@ -169,6 +169,19 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		[Test]
+		public void RelaxedOkRefusesAnEmptyWell()
+		{
+			Show(LtDataSelector.DataSelectionMode.RELAXED);
+			RelaxedModeSelector relaxed = TestServer.Field<RelaxedModeSelector>(TestServer.Field<LtDataSelector>(m_Dialog, "m_DataSelector"), "RelaxedSelector");
+			TestServer.Field<ComboBox>(relaxed, "WellCombobox").Text = "";
+
+			List<string> messages = TestServer.Messages(delegate { Click("OkButton"); });
+
+			CollectionAssert.AreEqual(new string[] { "Need to define Well Run Record and Description elements of the key" }, messages);
+			Assert.AreNotEqual(DialogResult.OK, m_Dialog.DialogResult);
+		}
+
+		[Test]
 		public void HelpIsNotAvailable()
 		{
 			Show(LtDataSelector.DataSelectionMode.STRICT);

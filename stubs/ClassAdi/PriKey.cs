@@ -144,20 +144,20 @@ namespace Quabetro.INSITE.ClassAdi
         public bool ReadOnly { get; set; }
 
         /// <summary>
-        /// One bit for each part that is set.
+        /// One bit for each part that is set: a string part that is not empty, a run other than 0.
         /// </summary>
         public StatusFlags Status
         {
             get
             {
                 int bits = 0;
-                if (m_Well != null) bits |= (int)PrimaryKeyParts.PartWell;
-                if (m_bRunSet) bits |= (int)PrimaryKeyParts.PartRun;
-                if (m_Record != null) bits |= (int)PrimaryKeyParts.PartRecord;
-                if (m_Description != null) bits |= (int)PrimaryKeyParts.PartDescription;
-                if (m_SubRecord != null) bits |= (int)PrimaryKeyParts.PartSubRecord;
+                if (!string.IsNullOrEmpty(m_Well)) bits |= (int)PrimaryKeyParts.PartWell;
+                if (m_bRunSet && m_Run != 0) bits |= (int)PrimaryKeyParts.PartRun;
+                if (!string.IsNullOrEmpty(m_Record)) bits |= (int)PrimaryKeyParts.PartRecord;
+                if (!string.IsNullOrEmpty(m_Description)) bits |= (int)PrimaryKeyParts.PartDescription;
+                if (!string.IsNullOrEmpty(m_SubRecord)) bits |= (int)PrimaryKeyParts.PartSubRecord;
                 if (m_Variables.Count > 0) bits |= (int)PrimaryKeyParts.PartVariable;
-                if (m_Activity != null) bits |= (int)PrimaryKeyParts.PartActivity;
+                if (!string.IsNullOrEmpty(m_Activity)) bits |= (int)PrimaryKeyParts.PartActivity;
                 return new StatusFlags(bits);
             }
         }
