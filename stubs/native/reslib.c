@@ -104,7 +104,7 @@ void *LoadBitmap(void *handle, const char *name)
     uint16_t wide[8192];
     size_t i = 0;
     for (; path[i] && i + 1 < sizeof wide / sizeof wide[0]; i++)
-        wide[i] = (unsigned char)path[i];
+        wide[i] = path[i] == '\\' ? '/' : (unsigned char)path[i];
     wide[i] = 0;
     uintptr_t token;
     gdiplus_startup_input input = { 1, NULL, 0, 0 };
