@@ -136,8 +136,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 		//*****************************************************************************		
 		public static bool GetRunAliases( AdiDB AdiDB , PriKey PriKey, DSFilter dsFilter, ref List<string> runs )
 		{
-			// Returns false when there is no communication, and stays false in the remark and
-			// survey branch even when runs were found.
+			// Returns false when there is no communication, or when the remark and survey branch
+			// finds no runs.
 			bool bRet = false;
 			AdiBasePrimaryKey key = null;
 			List<AdiBasePrimaryKey> objPadArray = null;
@@ -158,6 +158,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                             // Replaces the caller's list outright; the result is null when no
                             // remark or survey keys are found.
                             runs = DatabaseInformation.GetRemarkAndSurveyKeys( AdiDB, PriKey, dsFilter.RecordType, PriKey.PrimaryKeyParts.Run );
+                            bRet = ( runs != null );
                         }
 						else 
 						{
@@ -1543,7 +1544,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 		public static bool GetSubRecordsForRelaxed( AdiDB AdiDB, PriKey PriKey, DSFilter dsFilter, ref List<string> SubRecordArr )
 		{			
 			bool bRet = true;
-			List<string> SubRecordRel = null;
+			List<string> SubRecordRel = new List<string>();
 			try
 			{		
 				if( PriKey.IsRunDescriptor )

@@ -99,7 +99,7 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			surveys.RecordType = (int)IndexTypes.SURVEY;
 			List<string> runs = new List<string>();
 
-			DatabaseInformation.GetRunAliases(m_Adi, Key("Well A", 0, null, null), remarks, ref runs);
+			Assert.IsTrue(DatabaseInformation.GetRunAliases(m_Adi, Key("Well A", 0, null, null), remarks, ref runs));
 
 			CollectionAssert.AreEqual(List("Well A"), DatabaseInformation.GetWellNames(m_Adi, new PriKey(), remarks));
 			CollectionAssert.AreEqual(List("Well A", "Well B"), DatabaseInformation.GetWellNames(m_Adi, new PriKey(), surveys));
@@ -142,6 +142,16 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.AreEqual(7, subRecords.Count);
 			Assert.IsTrue(subRecords.Contains("Time Data"));
 			CollectionAssert.AreEqual(List("Depth Data", "Time Data", "Desc Run Info", "Desc Record Logs", "Desc Survey", "Desc Var Units", "Remark/Depth"), names);
+		}
+
+		[Test]
+		public void ARecordDescriptorsRelaxedSubRecordsAreTheRecordsOfItsDataSets()
+		{
+			List<string> subRecords = new List<string>();
+
+			DatabaseInformation.GetSubRecordsForRelaxed(m_Adi, Key("Well A", 0, "Desc Record Logs", "Main Pass"), null, ref subRecords);
+
+			CollectionAssert.AreEqual(List("Depth Data", "Remark/Time"), subRecords);
 		}
 
 		[Test]

@@ -29,7 +29,7 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
     <variable name='Run Number' type='INTEGER_VARIABLE' /><variable name='Description' type='STRING_VARIABLE' />
   </record>
   <record name='Desc Record Logs' index='STD' well='true' run='true' description='true'>
-    <variable name='Comment' type='STRING_VARIABLE' />
+    <variable name='Comment' type='STRING_VARIABLE' /><variable name='Run Number' type='INTEGER_VARIABLE' /><variable name='Description' type='STRING_VARIABLE' />
   </record>
   <record name='Desc Survey' index='STD' well='true' run='true' description='true'>
     <variable name='Record Type' type='LONGINT_VARIABLE' />
@@ -55,7 +55,8 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
     <row><value name='Run Number'>1</value><value name='Description'>Repeat Pass</value></row>
   </dataset>
   <dataset well='Well A' run='1' record='Desc Record Logs' description='Main Pass'>
-    <bag name='Record Type' value='Time Data' /><row><value name='Comment'>logs</value></row>
+    <bag name='Record Type' value='Time Data' />
+    <row><value name='Comment'>logs</value><value name='Run Number'>2</value><value name='Description'>Main Pass</value></row>
   </dataset>
   <dataset well='Well A' run='1' record='Desc Survey' description='Main Pass'><row><value name='Record Type'>Survey</value></row></dataset>
   <dataset well='Well A' run='1' record='Desc Var Units' description='Main Pass'>
