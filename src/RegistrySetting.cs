@@ -141,8 +141,9 @@ namespace Quabetro.INSITE.INSITEUtilities
                 hklm = Registry.LocalMachine;
                 subKey = hklm.OpenSubKey(RegBaseKey);
                 // Only a SecurityException is handled: it is shown in a message box and 0 is
-                // returned. A missing key or value, or a non-DWORD value, throws to the caller.
-                response = (int)subKey.GetValue(STRREGGINSTALLOPTION);
+                // returned. The default of 0 covers a missing value; a missing key, or a non-DWORD
+                // value, throws to the caller.
+                response = (int)subKey.GetValue(STRREGGINSTALLOPTION, 0);
             }
             catch (System.Security.SecurityException se)
             {

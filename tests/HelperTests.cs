@@ -105,6 +105,17 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		[Test]
+		public void AMissingInstallationOptionIsStandalone()
+		{
+			using (RegistryKey key = Registry.LocalMachine.CreateSubKey(RegistrySetting.RegBaseKey))
+			{
+				key.DeleteValue("Installation Option", false);
+			}
+
+			Assert.AreEqual(0, RegistrySetting.GetInstallationOption());
+		}
+
+		[Test]
 		public void TheKeyOrderIsTheDefaultUnlessStored()
 		{
 			string orderKey = RegistrySetting.RegBaseKey + @"\InsiteExplorer\PrimaryKeyDisplayOrder";
