@@ -383,7 +383,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                 {
                     if (i == nIndexBegin)
                     {
-                        sumValues = sumValues + dWeightBegin * (Convert.ToDouble(((T[])binArray)[i]));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + dWeightBegin * (Convert.ToDouble(((T[])binArray)[i]));
                         if (pBitArray == null)
                         {
                             weight = weight + dWeightBegin;
@@ -394,7 +395,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     }
                     else
                     {
-                        sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
                         if (pBitArray == null)
                         {
                             weight = weight + 1.0f;
@@ -408,7 +410,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                 {
                     if (i == nIndexEnd)
                     {
-                        sumValues = sumValues + dWeightEnd * (Convert.ToDouble(((T[])binArray)[i]));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + dWeightEnd * (Convert.ToDouble(((T[])binArray)[i]));
                         if (pBitArray == null)
                         {
                             weight = weight + dWeightEnd;
@@ -419,7 +422,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     }
                     else
                     {
-                        sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
                         if (pBitArray == null)
                         {
                             weight = weight + 1.0f;
@@ -436,7 +440,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                 {
                     if (i == nIndexBegin)
                     {
-                        sumValues = sumValues + dWeightBegin * (Convert.ToDouble(((T[])binArray)[i]));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + dWeightBegin * (Convert.ToDouble(((T[])binArray)[i]));
                         if (pBitArray == null)
                         {
                             weight = weight + dWeightBegin;
@@ -447,7 +452,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     }
                     else if (i == nIndexEnd)
                     {
-                        sumValues = sumValues + dWeightEnd * (Convert.ToDouble(((T[])binArray)[i]));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + dWeightEnd * (Convert.ToDouble(((T[])binArray)[i]));
                         if (pBitArray == null)
                         {
                             weight = weight + dWeightEnd;
@@ -458,7 +464,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     }
                     else
                     {
-                        sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
+                        if (pBitArray == null || pBitArray[i])
+                            sumValues = sumValues + ((Convert.ToDouble(((T[])binArray)[i])));
                         if (pBitArray == null)
                         {
                             weight = weight + 1.0f;

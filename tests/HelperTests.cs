@@ -58,6 +58,20 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.IsTrue(valid[0]);
 			Assert.IsFalse(valid[1]);
 		}
+
+		[Test]
+		public void InvalidBinsAreLeftOutOfTheAverage()
+		{
+			BitField bits = new BitField(6);
+			for (int i = 0; i < 6; i++)
+				bits[i] = i != 3;
+			object output = null;
+			BitField valid = null;
+
+			new GeneralVectorUtil(VectorVariableAttributes.VectorDataType.SHORT_TYPE, 0, 180).ResampleElements(6, new short[] { 100, 200, 300, 400, 500, 600 }, bits, 4, ref output, ref valid);
+
+			CollectionAssert.AreEqual(new short[] { 133, 266, 500, 566 }, (short[])output);
+		}
 	}
 
 	[TestFixture]
