@@ -171,9 +171,10 @@ namespace Quabetro.INSITE.INSITEUtilities
 							{
 								objPadArray = AdiDB.QueryPKMatches( key , (AdiBaseRecord.RecordIndexTypes)(dsFilter.RecordIndex) );
 							}
-							// The query result is handed on unchecked here, while the unfiltered
-							// branch below guards against null.
-							bRet = DatabaseInformation.GetRunsFromPriKey( objPadArray, ref runs );
+							if( objPadArray != null ) 
+							{
+								bRet = DatabaseInformation.GetRunsFromPriKey( objPadArray, ref runs );
+							}
 						}
 					}
 					else 
@@ -314,7 +315,10 @@ namespace Quabetro.INSITE.INSITEUtilities
 					{
 						padArray = adi.QueryPKMatches( key );
 					}				
-					bRet = DatabaseInformation.GetDescriptionsFromPriKey( padArray, ref descriptions );
+					if( padArray != null )
+					{
+						bRet = DatabaseInformation.GetDescriptionsFromPriKey( padArray, ref descriptions );
+					}
 				}
 			}
 			catch
@@ -443,7 +447,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 							}
 							else
 							{
-								recordLists = adi.QueryRecordList( PriKey.Well, alRunNumbers[nIndex].ToString(), alDescriptions[nIndex].ToString() );
+								recordLists = adi.QueryRecordList( PriKey.Well, alRunNumbers[nIndex].ToString(), alDescriptions[nIndex].ToString(), (AdiBaseRecord.RecordIndexTypes)nFilter );
 							}
 								
 							bExists = false;
@@ -819,9 +823,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 		//*****************************************************************************
 		public static bool GetRecDescRecord( AdiDB AdiDB, PriKey Key, ref string recordName )
 		{
-			// Starts true, so a data set that fails to open still returns true with recordName
-			// untouched.
-			bool bRet = true;			
+			// Stays false when the data set fails to open.
+			bool bRet = false;			
 			AdiDataSet recordData = null;		
 			try
 			{							
@@ -1020,6 +1023,10 @@ namespace Quabetro.INSITE.INSITEUtilities
 
 							// Only STD-indexed records are matched for each pair.
 							padArray = AdiDB.QueryPKMatches( key , AdiBaseRecord.RecordIndexTypes.STD);
+							if( padArray == null )
+							{
+								continue;
+							}
 
 							foreach (AdiBasePrimaryKey keyrecord in padArray)
 							{
@@ -1043,9 +1050,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 							// alive at a time.
 							AdiDB.DisposePrimaryKeys( padArray );
 						}			
+						bRet = true;
 					}
-					// Set after the open attempt, so true is returned even when Open failed.
-					bRet = true;
 				}
 			}
 			catch
@@ -1171,9 +1177,18 @@ namespace Quabetro.INSITE.INSITEUtilities
                         }				
                         // The source lists are emptied once their keys sit in totalPKs, so the
                         // finally block disposes each key only once, through totalPKs.
-                        remarkDepthArr.Clear();
-                        remarkTimeArr.Clear();
-                        surveyArr.Clear();
+                        if( remarkDepthArr != null )
+                        {
+                            remarkDepthArr.Clear();
+                        }
+                        if( remarkTimeArr != null )
+                        {
+                            remarkTimeArr.Clear();
+                        }
+                        if( surveyArr != null )
+                        {
+                            surveyArr.Clear();
+                        }
 
                         outArray = new List<string>();
 
@@ -1381,7 +1396,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 					{						
 						if( !bIncludeIndex ) 
 						{
-							nRecIndex ^= nFilter;						
+							nRecIndex = nFilter ^ (int)AdiBaseRecord.RecordIndexTypes.STD;
 						}
 						else
 						{

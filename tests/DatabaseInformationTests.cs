@@ -139,8 +139,14 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			DatabaseInformation.GetSubRecords(m_Adi, Key("Well A", 1, "Desc Run Info", "Main Pass"), null, ref subRecords);
 			DatabaseInformation.GetDatasetRecordNames(m_Adi, Key("Well A", 0, "Desc Run Info", "Main Pass"), ref names);
 
+			DSFilter activityIndex = new DSFilter();
+			activityIndex.SubRecordIndex = (int)AdiBaseRecord.RecordIndexTypes.ACTIVITY;
+			StringCollection indexed = new StringCollection();
+			DatabaseInformation.GetSubRecords(m_Adi, Key("Well A", 1, "Desc Run Info", "Main Pass"), activityIndex, ref indexed);
+
 			Assert.AreEqual(7, subRecords.Count);
 			Assert.IsTrue(subRecords.Contains("Time Data"));
+			CollectionAssert.AreEqual(new string[] { "Depth Data" }, indexed);
 			CollectionAssert.AreEqual(List("Depth Data", "Time Data", "Desc Run Info", "Desc Record Logs", "Desc Survey", "Desc Var Units", "Remark/Depth"), names);
 		}
 
@@ -174,11 +180,15 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			DatabaseInformation.GetRecordsForRelaxed(m_Adi, filter, ref records);
 			DatabaseInformation.GetVariablesForRelaxed(m_Adi, Key("Well A", 1, "Depth Data", "Main Pass"), filter, ref variables);
 			DatabaseInformation.GetActivityForRelaxed(m_Adi, "T/D Activity", filter, ref activities);
+			filter.RecordIndexInclude = false;
+			List<string> otherIndexRecords = new List<string>();
+			DatabaseInformation.GetRecordsForRelaxed(m_Adi, filter, ref otherIndexRecords);
 
 			CollectionAssert.AreEqual(List("Well B"), wells);
 			CollectionAssert.AreEqual(List("BHA 1", "BHA 3"), runs);
 			CollectionAssert.AreEqual(List("Main Pass", "Repeat Pass"), descriptions);
 			Assert.AreEqual(9, records.Count);
+			CollectionAssert.AreEqual(List("Depth Data"), otherIndexRecords);
 			CollectionAssert.AreEqual(List("ROP", "T/D Activity"), variables);
 			CollectionAssert.AreEqual(List("Drilling", "Tripping"), activities);
 		}

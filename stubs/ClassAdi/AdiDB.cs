@@ -349,6 +349,14 @@ namespace Quabetro.INSITE.ClassAdi
             return RecordNames(Match(key));
         }
 
+        /// <summary>
+        /// The records of the index types asked for that hold data for the well, run and description.
+        /// </summary>
+        public List<string> QueryRecordList(string well, string run, string description, AdiBaseRecord.RecordIndexTypes index)
+        {
+            return QueryRecordList(well, run, description).FindAll(delegate(string name) { return HasIndex(m_Data.FindRecord(name).IndexTypes, index); });
+        }
+
         public List<string> QueryRecordListByIndexType(AdiBaseRecord.RecordIndexTypes index)
         {
             List<string> records = new List<string>();
