@@ -190,10 +190,9 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            // A second Dispose throws here instead of returning, so callers must dispose only
-            // once.
+            // A second Dispose returns at once.
             if (this.m_bDisposed)
-                throw (new ObjectDisposedException(Name));
+                return;
 
             try
             {

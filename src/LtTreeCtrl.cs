@@ -112,15 +112,15 @@ namespace Quabetro.INSITE.INSITEUtilities
         protected override void Dispose(bool disposing)
         {
             if (m_bDisposed)
-                throw new ObjectDisposedException(this.Name);
+                return;
 
             try
             {
                 // Waits until no server-down or reconnect notification is running (see
-                // bOkTodispose). It polls every 10 ms, so a notification that never returns would
-                // block disposal.
+                // bOkTodispose), handling messages meanwhile so that a notification waiting in
+                // Invoke for this thread can finish.
                 while (!bOkTodispose)
-                    Thread.Sleep(10);
+                    Application.DoEvents();
                 if (AdiDatabaseConnection != null)
                 {
                     AdiDatabaseConnection.CloseRtRecords();
@@ -231,7 +231,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 return;
 
             // The timer fires once per notification. OnServerDown and OnServerReconnect turn it
-            // back on.
+            // back on, and it stays on while a reconnect waits for the connection.
             m_timer.Enabled = false;
 
             // A drop empties the tree and starts reconnection only if the connection is still
@@ -252,6 +252,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                     adiConnectionStatus = true;
                     m_bServerDown = false;
                     InitData();
+                }
+                else
+                {
+                    m_timer.Enabled = true;
                 }
             }
         }
@@ -424,9 +428,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                 // Get the list of wells based on the PriKey and Filter
                 // Could have been distilled down based on the last level expansion
                 arrWells = DatabaseInformation.GetWellNames(AdiDatabaseConnection, priKey, DataFilter);
-                // GetWellNames must return a non-null list. A null list would also make the
-                // finally block's Clear throw. itemsAvailable is never set, so this method always
-                // returns false.
+                // GetWellNames must return a non-null list. itemsAvailable is never set, so this
+                // method always returns false.
                 for (int i = 0; i < arrWells.Count; i++)
                 {
                     TreeNode wellNode = treeNode.Nodes.Add(arrWells[i].ToString());
@@ -451,7 +454,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             finally
             {
-                arrWells.Clear();
+                if (arrWells != null)
+                    arrWells.Clear();
             }
             return itemsAvailable;
         }
@@ -500,7 +504,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             finally
             {
-                arrRunNames.Clear();
+                if (arrRunNames != null)
+                    arrRunNames.Clear();
             }
             return bStatus;
         }
@@ -850,10 +855,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     {
                         if (CurrentPrimaryKey.IsRunDescriptor == false)
                         {
-                            if (found < ActivePrimaryKeyOrder.Length)
-                            {
-                                retLevel = (int)ActivePrimaryKeyOrder[++found];
-                            }
+                            retLevel = (found < (ActivePrimaryKeyOrder.Length - 1)) ? (int)ActivePrimaryKeyOrder[++found] : -1;
                         }
                     }
                 }
@@ -1380,9 +1382,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             finally
             {
-                // Would throw NullReferenceException if the dialog constructor failed and left the
-                // variable null.
-                m_findVarDlg.Dispose();
+                if (m_findVarDlg != null)
+                    m_findVarDlg.Dispose();
             }
         }
         #endregion
@@ -1553,6 +1554,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     throw new ObjectDisposedException(this.Name);
 
                 CurrentDisplayFields = value;
+                SetActivePriKeyOrder(CurrentDisplayFields);
             }
         }
 
@@ -1627,9 +1629,9 @@ namespace Quabetro.INSITE.INSITEUtilities
         }
 
         /// <summary>
-        /// Searches from the selected node, or from the root when nothing is selected. Searching up
-        /// with no selection reports no match straight away. Matching nodes are selected by the
-        /// branch searches.
+        /// Searches on from the selected node, which is not matched again, or from the root when
+        /// nothing is selected. Searching up with no selection reports no match straight away.
+        /// Matching nodes are selected by the branch searches.
         /// </summary>
         public bool SearchForVariable(FindVarData m_FindVarData)
         {
@@ -1673,8 +1675,8 @@ namespace Quabetro.INSITE.INSITEUtilities
         }
 
         /// <summary>
-        /// Depth-first, from the last child to the first, checking the node itself before its
-        /// children. Expanding loads each child branch from the server.
+        /// Depth-first, from the last child to the first, checking the node itself (unless it is
+        /// the selected one) before its children. Expanding loads each child branch from the server.
         /// </summary>
         private bool SearchBranchUp(FindVarData findVarData, TreeNode startNode)
         {
@@ -1684,7 +1686,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             bool found = false;
             try
             {
-                if (SearchItem(findVarData, startNode))
+                if (startNode != this.SelectedNode && SearchItem(findVarData, startNode))
                 {
                     this.SelectedNode = startNode;
                     this.Focus();
@@ -1723,7 +1725,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
             try
             {
-                if (SearchItem(findVarData, startNode))
+                if (startNode != this.SelectedNode && SearchItem(findVarData, startNode))
                 {
                     this.SelectedNode = startNode;
                     this.Focus();
@@ -1786,8 +1788,8 @@ namespace Quabetro.INSITE.INSITEUtilities
         }
 
         /// <summary>
-        /// After the start branch, moves on to the next sibling, or to the parent's next sibling
-        /// when there is none, recursing until the tree runs out.
+        /// After the start branch, moves on to the next sibling, or to the next sibling of the
+        /// nearest ancestor that has one, recursing until the tree runs out.
         /// </summary>
         private bool SearchDown(FindVarData findVarData, TreeNode node)
         {
@@ -1804,9 +1806,9 @@ namespace Quabetro.INSITE.INSITEUtilities
                     return true;
 
                 node.Collapse();
-                if (node.NextNode != null)
-                    node = node.NextNode;
-                else node = node.Parent != null ? node.Parent.NextNode : null;
+                while (node.NextNode == null && node.Parent != null)
+                    node = node.Parent;
+                node = node.NextNode;
 
                 if (node != null && SearchDown(findVarData, node))
                     found = true;

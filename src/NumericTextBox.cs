@@ -22,7 +22,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
                 bool isDigit = (((keyPressed >= Keys.D0) && (keyPressed <= Keys.D9)) ||
                     ((keyPressed >= Keys.NumPad0) && (keyPressed <= Keys.NumPad9))) && (ModifierKeys != Keys.Shift);
-				bool isControl = ((keyPressed == Keys.Control));
+				bool isControl = ((keyPressed == Keys.ControlKey));
 				bool isUndo = ((keyPressed == Keys.Z) && (ModifierKeys == Keys.Control));
 				bool isCut = ((keyPressed == Keys.X) && (ModifierKeys == Keys.Control));
 				bool isCopy = ((keyPressed == Keys.C) && (ModifierKeys == Keys.Control));
@@ -31,6 +31,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 				bool isBackspace = ((keyPressed == Keys.Back));
 				bool isArrows = ((keyPressed == Keys.Up) | (keyPressed == Keys.Down) | 
 					(keyPressed == Keys.Left) | (keyPressed == Keys.Right));
+				bool isNavigation = ((keyPressed == Keys.Tab) | (keyPressed == Keys.Enter) | (keyPressed == Keys.Escape) |
+					(keyPressed == Keys.Home) | (keyPressed == Keys.End));
 
 				// If the key was a digit key, a control key (for select all),
 				// a cut/copy/undo, a delete or backspace or arrow key,
@@ -38,6 +40,12 @@ namespace Quabetro.INSITE.INSITEUtilities
 				if (isDigit | isControl | isDelete | isBackspace | isArrows | isCopy | isCut | isUndo)
 				{
 					return false;
+				}
+
+				// Tab, Enter, Escape, Home and End insert nothing: the base class handles them
+				if (isNavigation)
+				{
+					return base.PreProcessMessage (ref msg);
 				}
 
 				// Special case for Paste

@@ -177,7 +177,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                 SetActivePriKeyOrder(displayFields);
                 UpdateKeyOrder();
             }
-            catch { }
+            catch
+            {
+                throw;
+            }
         }
 
         /// <summary>
@@ -229,9 +232,8 @@ namespace Quabetro.INSITE.INSITEUtilities
         {
             try
             {
-                // An empty server name skips teardown of the old connection, but a new AdiDB is
-                // still created and initialised with the empty name.
-                if (m_AdiDB != null && !(serverName == string.Empty) && adiEventHandler != null)
+                // The old connection and its handler are torn down before the new ones are made.
+                if (m_AdiDB != null && adiEventHandler != null)
                 {
                     adiEventHandler.ServerDownEvent -= new AdiEventHandler.OnServerDownHandler(this.OnServerDownNotification);
                     adiEventHandler.ServerReconnectEvent -= new AdiEventHandler.OnServerReconnectHandler(this.OnServerReconnectNotification);
@@ -249,9 +251,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                 adiEventHandler.ServerDownEvent += new AdiEventHandler.OnServerDownHandler(this.OnServerDownNotification);
                 adiEventHandler.ServerReconnectEvent += new AdiEventHandler.OnServerReconnectHandler(this.OnServerReconnectNotification);
             }
-            catch { }
-
-
+            catch
+            {
+                throw;
+            }
         }
 
         /// <summary>
@@ -1306,17 +1309,16 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // A second Dispose call throws rather than returning, so callers must dispose this
-            // control exactly once.
-            if (m_bDisposed) throw new ObjectDisposedException(this.Name);
+            // A second Dispose call returns at once.
+            if (m_bDisposed) return;
             try
             {
-                // Dispose spins until no server notification is mid-flight; the notification
+                // Dispose waits until no server notification is mid-flight; the notification
                 // handlers clear bOkTodispose while they marshal to the UI thread and set it again
-                // when done.
+                // when done, so messages are handled meanwhile to let a waiting Invoke finish.
                 while (!bOkTodispose)
                 {
-                    Thread.Sleep(10);
+                    Application.DoEvents();
                 }
                 
                 if(m_AdiDB!=null)

@@ -256,6 +256,24 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.IsFalse(Swallowed(box, Keys.Left));
 			Assert.IsTrue(Swallowed(box, Keys.A));
 			Assert.IsTrue(Swallowed(box, Keys.OemPeriod));
+			Assert.IsFalse(Swallowed(box, Keys.Home));
+			form.Close();
+		}
+
+		[Test]
+		public void EnterInTheBoxPressesTheFormsDefaultButton()
+		{
+			NumericTextBox box = new NumericTextBox();
+			Form form = TestServer.Host(box);
+			Button ok = new Button();
+			bool clicked = false;
+			ok.Click += delegate { clicked = true; };
+			form.Controls.Add(ok);
+			form.AcceptButton = ok;
+
+			Swallowed(box, Keys.Enter);
+
+			Assert.IsTrue(clicked);
 			form.Close();
 		}
 	}

@@ -39,6 +39,19 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		[Test]
+		public void ControlsDisposedWithTheirFormCanBeDisposedAgain()
+		{
+			LtDataSelector selector = new LtDataSelector();
+			Form form = TestServer.Host(selector);
+			Control strict = TestServer.Field<Control>(selector, "StrictSelector");
+			Control relaxed = TestServer.Field<Control>(selector, "RelaxedSelector");
+
+			form.Dispose();
+
+			Assert.DoesNotThrow(delegate { selector.Dispose(); strict.Dispose(); relaxed.Dispose(); });
+		}
+
+		[Test]
 		public void TheTreesDoubleClickIsPassedOnFromTheSelector()
 		{
 			LtDataSelector selector = new LtDataSelector();

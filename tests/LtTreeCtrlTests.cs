@@ -189,6 +189,19 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		[Test]
+		public void SearchingDownAgainMovesOnToLaterBranches()
+		{
+			Init(254, null);
+			m_Tree.SelectedNode = Open("Well A", "BHA 1", "Depth Data", "Main Pass");
+
+			Assert.IsTrue(m_Tree.SearchForVariable(Search("Main Pass", FindVarData.SearchDirection.DOWN)));
+			Assert.AreEqual("Time Data", m_Tree.SelectedNode.Parent.Text);
+			m_Tree.SelectedNode = Open("Well A", "BHA 2", "Remark/Time");
+			Assert.IsTrue(m_Tree.SearchForVariable(Search("Well B", FindVarData.SearchDirection.DOWN)));
+			Assert.AreEqual("Well B", m_Tree.SelectedNode.Text);
+		}
+
+		[Test]
 		public void SearchingUpFromTheLastWellFindsTheFirst()
 		{
 			Init(254, null);
@@ -253,6 +266,14 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 
 			Assert.IsTrue(TestServer.WaitFor(delegate { return m_Tree.Nodes.Count == 1; }, 5000));
 			Assert.AreEqual(TestServer.Name, m_Tree.Nodes[0].Text);
+		}
+
+		[Test]
+		public void TheTreeIsDisposedWhileAServerDownNotificationWaitsForIt()
+		{
+			Init(254, null);
+
+			Assert.IsTrue(TestServer.DisposesDuringANotification(m_Tree, m_Tree.OnServerDownNotification));
 		}
 	}
 }

@@ -150,5 +150,15 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.IsTrue(TestServer.WaitFor(delegate { return Items("WellCombobox").Contains("Well C"); }, 8000));
 			form.Close();
 		}
+
+		[Test]
+		public void TheSelectorIsDisposedWhileAServerDownNotificationWaitsForIt()
+		{
+			Init(new DSFilter());
+			Form form = TestServer.Host(m_Selector);
+
+			Assert.IsTrue(TestServer.DisposesDuringANotification(m_Selector, m_Selector.OnServerDownNotification));
+			form.Close();
+		}
 	}
 }

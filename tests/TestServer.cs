@@ -161,6 +161,27 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		/// <summary>
+		/// Disposes the control while a notification from another thread waits in Invoke for this
+		/// one; false when the dispose had to be let go after five seconds.
+		/// </summary>
+		public static bool DisposesDuringANotification(Control control, MethodInvoker notification)
+		{
+			FieldInfo okToDispose = control.GetType().GetField("bOkTodispose", BindingFlags.NonPublic | BindingFlags.Instance);
+			System.Threading.Thread worker = new System.Threading.Thread(delegate() { notification(); });
+			worker.IsBackground = true;
+			worker.Start();
+			DateTime end = DateTime.Now.AddSeconds(5);
+			while ((bool)okToDispose.GetValue(control) && DateTime.Now < end)
+				System.Threading.Thread.Sleep(1);
+			bool released = false;
+			using (new System.Threading.Timer(delegate { released = true; okToDispose.SetValue(control, true); }, null, 5000, System.Threading.Timeout.Infinite))
+			{
+				control.Dispose();
+			}
+			return !released;
+		}
+
+		/// <summary>
 		/// A shown form that hosts the control, so the control has a handle and expands.
 		/// </summary>
 		public static Form Host(Control control)
