@@ -143,11 +143,10 @@ namespace Quabetro.INSITE.INSITEUtilities
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
-			// A second Dispose call throws instead of being ignored, so callers must dispose this
-			// form exactly once.
+			// A second Dispose call is ignored.
 			if( m_bDisposed )
 			{
-				throw new ObjectDisposedException( Name ); 
+				return;
 			}
 
 			try
@@ -542,7 +541,9 @@ namespace Quabetro.INSITE.INSITEUtilities
 			}
 			
 			// The flags and direction are already written into m_FindVarData by the control
-			// handlers, so confirming only sets the result and closes.
+			// handlers; the typed text is committed here too, since Enter or a click that leaves
+			// the focus in the combo box never raises its Leave handler.
+			m_FindCBLeave( m_FindCB, EventArgs.Empty );
 			DialogResult = DialogResult.OK;
 			//if Find & dlg is not cancled, close the dlg
 			Close();
@@ -749,9 +750,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 			{
 				throw new ObjectDisposedException( Name ); 
 			}
-            // SelectedText may be only part of the text, or empty, so SearchStr set here can
-            // differ from the chosen entry until the Leave handler stores the full text.
-            m_FindVarData.SearchStr = m_FindCB.SelectedText;
+            // The chosen entry itself, not the highlighted part of the edit text.
+            m_FindVarData.SearchStr = m_FindCB.GetItemText( m_FindCB.SelectedItem );
 		}
 
 		/// <summary>

@@ -45,6 +45,9 @@ namespace Quabetro.INSITE.INSITEUtilities
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            // The handle is made now, so that the worker threads can hand their control updates to
+            // this thread with Invoke before the dialog is shown.
+            CreateHandle();
             // The domains are listed on this thread so the constructor returns without waiting for
             // the network.
             _mainThread = new System.Threading.Thread( new System.Threading.ThreadStart(InitDlg) );
@@ -272,62 +275,74 @@ namespace Quabetro.INSITE.INSITEUtilities
         {
             try
             {
-                SetAnimationFile();
-                PlayAnimation();
+                // The network is asked on this thread; the controls and the animation, which the
+                // dialog paints, are changed on the dialog's.
+                this.Invoke( (MethodInvoker)delegate
+                {
+                    SetAnimationFile();
+                    PlayAnimation();
 
-                lvServers.Items.Clear();
-                cbBrowse.Items.Clear();
+                    lvServers.Items.Clear();
+                    cbBrowse.Items.Clear();
+                } );
                 _netR = new NetworkResources();
                 string[]    domains = _netR.GetDomains();
                 if( domains != null )
                 {
                     _userDomain = Environment.UserDomainName;                
                     int     i = 0;
-                    cbBrowse.BeginUpdate();
-                    // _status is still false here, so the SelectedIndexChanged events raised by
-                    // binding and selecting do not start a second server lookup.
-                    cbBrowse.DataSource = domains;
-                    // Returns -1 when the user's domain is not in the list, and setting
-                    // SelectedIndex to -1 leaves nothing selected.
-                    i = cbBrowse.FindStringExact( _userDomain, 0 );
-                    if( cbBrowse.Items.Count > 0 )
+                    this.Invoke( (MethodInvoker)delegate
                     {
-                        cbBrowse.SelectedIndex = i;
-                    }
-                    cbBrowse.EndUpdate();
-                    lvServers.BeginUpdate();
+                        cbBrowse.BeginUpdate();
+                        // _status is still false here, so the SelectedIndexChanged events raised by
+                        // binding and selecting do not start a second server lookup.
+                        cbBrowse.DataSource = domains;
+                        // Returns -1 when the user's domain is not in the list, and setting
+                        // SelectedIndex to -1 leaves nothing selected.
+                        i = cbBrowse.FindStringExact( _userDomain, 0 );
+                        if( cbBrowse.Items.Count > 0 )
+                        {
+                            cbBrowse.SelectedIndex = i;
+                        }
+                        cbBrowse.EndUpdate();
+                        lvServers.BeginUpdate();
+                    } );
                     // The servers are listed for the user's domain, whatever the combo box ended
                     // up selecting.
                     string[]    servers = _netR.GetServerNames( _userDomain );
-                    if( servers != null )
+                    this.Invoke( (MethodInvoker)delegate
                     {
-                        ListViewItem    lvi;
-                        foreach( String name in servers )
+                        if( servers != null )
                         {
-                            lvi = new ListViewItem();
-                            lvi.Text = name;
-                            lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_UNKNOWN;
-                            lvServers.Items.Add(lvi);
+                            ListViewItem    lvi;
+                            foreach( String name in servers )
+                            {
+                                lvi = new ListViewItem();
+                                lvi.Text = name;
+                                lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_UNKNOWN;
+                                lvServers.Items.Add(lvi);
+                            }
+                            buttonTestAll.Enabled = true;
                         }
-                        buttonTestAll.Enabled = true;
-                    }
-                    lvServers.EndUpdate();
+                        lvServers.EndUpdate();
+                        // Combo box changes reload the server list only from here on; if no
+                        // domains came back, they never do.
+                        _status = true;
+                    } );
                     servers = null;
-                    // Combo box changes reload the server list only from here on; if no domains
-                    // came back, they never do.
-                    _status = true;
                 }
                 domains = null;
-                StopAnimation();
+                this.Invoke( (MethodInvoker)StopAnimation );
             }
             catch( System.Threading.ThreadAbortException )
             {
                 // This is reached when OnCancel aborts the thread. The animation is not stopped
-                // here, and OnCancel clears _gif afterwards.
+                // here: OnCancel stops it and clears _gif afterwards.
                 return;
             }
             catch( System.InvalidOperationException )
             {
+                // Invoke fails once the dialog has closed.
                 return;
             }
         }
@@ -362,23 +377,42 @@ namespace Quabetro.INSITE.INSITEUtilities
 
         private void GetServerNames()
         {
-            PlayAnimation();
-            string[]    servers = _netR.GetServerNames( _serverName );
-            if( servers != null )
+            try
             {
-                ListViewItem    lvi;
-                foreach( String name in servers )
+                this.Invoke( (MethodInvoker)PlayAnimation );
+                string      domain = _serverName;
+                string[]    servers = _netR.GetServerNames( domain );
+                // The list is filled on the dialog's thread, and only with the servers of the
+                // domain chosen last: a lookup overtaken by another change of domain is dropped.
+                this.Invoke( (MethodInvoker)delegate
                 {
-                    lvi = new ListViewItem();
-                    lvi.Text = name;
-                    lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_UNKNOWN;
-                    lvServers.Items.Add(lvi);
-                }
-                buttonTestAll.Enabled = true;
-                buttonTest.Enabled = false;
+                    if( domain != _serverName )
+                    {
+                        return;
+                    }
+                    lvServers.Items.Clear();
+                    if( servers != null )
+                    {
+                        ListViewItem    lvi;
+                        foreach( String name in servers )
+                        {
+                            lvi = new ListViewItem();
+                            lvi.Text = name;
+                            lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_UNKNOWN;
+                            lvServers.Items.Add(lvi);
+                        }
+                        buttonTestAll.Enabled = true;
+                        buttonTest.Enabled = false;
+                    }
+                    StopAnimation();
+                } );
+                servers = null;
             }
-            servers = null;
-            StopAnimation();
+            catch( System.InvalidOperationException )
+            {
+                // Invoke fails once the dialog has closed.
+                return;
+            }
         }
 
         /// <summary>
@@ -425,6 +459,12 @@ namespace Quabetro.INSITE.INSITEUtilities
                 }
                 OkButton.Enabled = false;
             }
+            else
+            {
+                // With nothing selected there is no server to test or to confirm.
+                buttonTest.Enabled = false;
+                OkButton.Enabled = false;
+            }
         }
 		
 		/// <summary>
@@ -463,7 +503,9 @@ namespace Quabetro.INSITE.INSITEUtilities
                 }
             }
 
-            // With _gif null, PlayAnimation, StopAnimation and the Paint handler do nothing.
+            // The animation is stopped first; with _gif null, PlayAnimation, StopAnimation and the
+            // Paint handler do nothing.
+            StopAnimation();
             _gif = null;
 		}
 
@@ -494,48 +536,63 @@ namespace Quabetro.INSITE.INSITEUtilities
 
         private void TestServerConnection()
         {
-            PlayAnimation();
-
-            buttonTest.Enabled = false;
-            buttonTestAll.Enabled = false;
-            cbBrowse.Enabled = false;
-            lvServers.Enabled = false;
-            rbManual.Enabled = false;
-            tbManual.Enabled = false;
-            if( rbManual.Checked )
+            try
             {
-                if( TestADIConnection( tbManual.Text, true ) )
-                    OkButton.Enabled = true;
-                else
-                    OkButton.Enabled = false;
-            }
-            else if( rbBrowse.Checked )
-            {
-                if( lvServers.SelectedItems.Count > 0 )
+                // The controls and the animation are read and set on the dialog's thread; only the
+                // connection is tried on this one.
+                bool            manual = false;
+                string          serverName = null;
+                ListViewItem    lvi = null;
+                this.Invoke( (MethodInvoker)delegate
                 {
-                    ListViewItem    lvi = lvServers.SelectedItems[0];
-                    if( TestADIConnection( lvi.Text, true ) )
-                    {
-                        lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_ON;
-                        OkButton.Enabled = true;
-                    }
-                    else
-                    {
-                        lvi.ImageIndex = (int)IMAGE_TYPE.CONNECTION_OFF;
-                        OkButton.Enabled = false;
-                    }
-                }
-            }
-            // Test stays off until the list selection changes again and
-            // lvServers_SelectedIndexChanged turns it back on.
-            buttonTest.Enabled = false;
-            buttonTestAll.Enabled = rbBrowse.Checked;
-            cbBrowse.Enabled = rbBrowse.Checked;
-            lvServers.Enabled = rbBrowse.Checked;
-            rbManual.Enabled = true;
-            tbManual.Enabled = rbManual.Checked;
+                    PlayAnimation();
 
-            StopAnimation();
+                    buttonTest.Enabled = false;
+                    buttonTestAll.Enabled = false;
+                    cbBrowse.Enabled = false;
+                    lvServers.Enabled = false;
+                    rbManual.Enabled = false;
+                    tbManual.Enabled = false;
+                    manual = rbManual.Checked;
+                    if( manual )
+                    {
+                        serverName = tbManual.Text;
+                    }
+                    else if( rbBrowse.Checked && lvServers.SelectedItems.Count > 0 )
+                    {
+                        lvi = lvServers.SelectedItems[0];
+                        serverName = lvi.Text;
+                    }
+                } );
+                bool    passed = ( serverName != null ) && TestADIConnection( serverName, true );
+                this.Invoke( (MethodInvoker)delegate
+                {
+                    if( manual )
+                    {
+                        OkButton.Enabled = passed;
+                    }
+                    else if( lvi != null )
+                    {
+                        lvi.ImageIndex = passed ? (int)IMAGE_TYPE.CONNECTION_ON : (int)IMAGE_TYPE.CONNECTION_OFF;
+                        OkButton.Enabled = passed;
+                    }
+                    // Test stays off until the list selection changes again and
+                    // lvServers_SelectedIndexChanged turns it back on.
+                    buttonTest.Enabled = false;
+                    buttonTestAll.Enabled = rbBrowse.Checked;
+                    cbBrowse.Enabled = rbBrowse.Checked;
+                    lvServers.Enabled = rbBrowse.Checked;
+                    rbManual.Enabled = true;
+                    tbManual.Enabled = rbManual.Checked;
+
+                    StopAnimation();
+                } );
+            }
+            catch( System.InvalidOperationException )
+            {
+                // Invoke fails once the dialog has closed.
+                return;
+            }
         }
 
         private void buttonTestAll_Click(object sender, System.EventArgs e)
@@ -565,7 +622,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 _testAllStatus = false;
                 TestAllDelegate     rt = new TestAllDelegate(TestAllServerConnections);
                 // The delegate runs on a thread-pool thread. CallEndInvoke completes the call, and
-                // any exception it rethrows is discarded there.
+                // gives the controls back if it throws.
                 rt.BeginInvoke(new AsyncCallback(CallEndInvoke), rt);
             }
         }
@@ -612,10 +669,13 @@ namespace Quabetro.INSITE.INSITEUtilities
         {
             if (!this.InvokeRequired)
             {
-                // determine if aborted
-                ListViewItem    lvi = lvServers.Items[e.LVIndex];
-                lvi.ImageIndex = e.ImageIndex;
-                lvi.EnsureVisible();
+                // determine if aborted; no item is updated for an index of -1
+                if( e.LVIndex >= 0 )
+                {
+                    ListViewItem    lvi = lvServers.Items[e.LVIndex];
+                    lvi.ImageIndex = e.ImageIndex;
+                    lvi.EnsureVisible();
+                }
                 // buttonAbort_Click only changes _state; the worker learns of the request through
                 // this shared field.
                 e.Abort = (_state == ThreadState.Aborted);       
@@ -655,6 +715,13 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             catch
             {
+                // A run that failed part way gives the controls back as a finished run does,
+                // while the dialog is still there.
+                if( IsHandleCreated )
+                {
+                    _testAllStatus = true;
+                    UpdateListView( this, new ListViewArgs( (int)IMAGE_TYPE.CONNECTION_UNKNOWN, -1 ) );
+                }
             }
         }
 

@@ -44,16 +44,18 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.IsTrue(Control<CheckBox>("m_MatchRunXB").Checked);
 			Assert.IsTrue(Control<RadioButton>("m_UpRB").Checked);
 			Assert.AreEqual("ROP", Control<ComboBox>("m_FindCB").SelectedItem);
+			Assert.AreEqual("ROP", m_Data.SearchStr);
+			Control<ComboBox>("m_FindCB").SelectedIndex = 0;
+			Assert.AreEqual("GR", m_Data.SearchStr);
 
 			Control<CheckBox>("m_MatchWholeStringXB").Checked = false;
 			Control<RadioButton>("m_DownRB").Checked = true;
 			Control<ComboBox>("m_FindCB").Text = "Hookload";
-			typeof(FindVarDlg).GetMethod("m_FindCBLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-				.Invoke(m_Dialog, new object[] { null, null });
 			FindVarData data = m_Dialog.GetFindVarData();
 			Control<Button>("m_FindKeyPB").PerformClick();
 
 			Assert.IsTrue(m_Dialog.IsDisposed);
+			Assert.DoesNotThrow(m_Dialog.Dispose);
 			Assert.AreSame(m_Data, data);
 			Assert.IsFalse(data.IsMatchWholeString);
 			Assert.AreEqual(FindVarData.SearchDirection.DOWN, data.Direction);

@@ -19,6 +19,8 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			string list = Path.Combine(TestServer.Folder, "network.txt");
 			File.WriteAllText(list, Environment.UserDomainName + " " + TestServer.Name + " 0x3\n" + Environment.UserDomainName + " Missing 0x3\nOTHER Far 0x3\n");
 			Environment.SetEnvironmentVariable("NETWORK_SERVER_LIST", list);
+			// The dialog's worker threads must leave its controls to its own thread.
+			Control.CheckForIllegalCrossThreadCalls = true;
 			m_Dialog = new ServerSelectionDlg();
 			m_Dialog.Show();
 			Assert.IsTrue(TestServer.WaitFor(delegate { return Servers.Items.Count == 2; }, 5000));
@@ -29,6 +31,7 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		{
 			if (!m_Dialog.IsDisposed)
 				m_Dialog.Close();
+			Control.CheckForIllegalCrossThreadCalls = false;
 		}
 
 		private ListView Servers
@@ -67,11 +70,17 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			Assert.AreEqual(On, Servers.Items[0].ImageIndex);
 			Assert.IsTrue(Button("OkButton").Enabled);
 			Assert.AreEqual(TestServer.Name, m_Dialog.ServerName);
+			Servers.Items[0].Selected = false;
+			Assert.IsFalse(Button("OkButton").Enabled);
+			Assert.IsFalse(Button("buttonTest").Enabled);
 		}
 
 		[Test]
 		public void AServerWithoutDataTestsOff()
 		{
+			// The data-access stand-in's failure message box is shown from the test's thread, and
+			// Mono's modal loop disables the dialog from there.
+			Control.CheckForIllegalCrossThreadCalls = false;
 			Test(1);
 
 			Assert.AreEqual(Off, Servers.Items[1].ImageIndex);
@@ -121,7 +130,12 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 			{
 				captions.Add(Button(name).Text);
 			}
-			m_Dialog.Shown += delegate { Button("cancelButton").PerformClick(); };
+			// Cancel once the domains are listed: Mono can fail when an abort meets a thread as it ends.
+			m_Dialog.Shown += delegate
+			{
+				TestServer.WaitFor(delegate { return !TestServer.Field<System.Threading.Thread>(m_Dialog, "_mainThread").IsAlive; }, 5000);
+				Button("cancelButton").PerformClick();
+			};
 
 			Assert.AreEqual(DialogResult.Cancel, m_Dialog.ShowDialog());
 			CollectionAssert.AreEqual(new string[] { "OK", "Cancel", "Help", "Test", "Test All", "Abort" }, captions);

@@ -119,11 +119,13 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 		}
 
 		/// <summary>
-		/// Runs the action, closing each message box it shows; gives their texts.
+		/// Runs the action, closing each message box it shows (on the box's own thread); gives
+		/// their texts.
 		/// </summary>
 		public static List<string> Messages(Action action)
 		{
 			List<string> texts = new List<string>();
+			List<Form> closing = new List<Form>();
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
@@ -131,10 +133,11 @@ namespace Quabetro.INSITE.INSITEUtilities.Tests
 				foreach (Form form in Application.OpenForms)
 				{
 					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
-					if (text != null)
+					if (text != null && !closing.Contains(form))
 					{
 						texts.Add((string)text.GetValue(form));
-						form.Close();
+						closing.Add(form);
+						form.BeginInvoke(new MethodInvoker(form.Close));
 						break;
 					}
 				}
