@@ -70,15 +70,17 @@ namespace Quabetro.INSITE.INSITEUtilities
 			{
 				MessageBox.Show( owner, STR_ERROR_SYSTEM_OUT_OF_MEMORY, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
 				LogExceptionError(strFileName,excp);
-				// Application.Exit does not return at once. Control falls through to the general
-				// message below, so the user sees a second box and the error is logged twice.
+				// Application.Exit does not return at once, so the general message below is
+				// skipped here.
 				Application.Exit();
+				return;
 			}
 			else if(excp.GetType().ToString()=="System.ExecutionEngineException") //Handles exceptional error in the exceution engine
 			{
 				MessageBox.Show( owner, STR_ERROR_EXECUTING_ENGINE, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
 				LogExceptionError(strFileName,excp);
 				Application.Exit();
+				return;
 			}
 			if(strFileName !=null)
 			{
@@ -114,15 +116,15 @@ namespace Quabetro.INSITE.INSITEUtilities
                 MessageBox.Show( owner, STR_ERROR_SYSTEM_OUT_OF_MEMORY, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
                 LogExceptionErrorNew(fileName,excp);
                 Application.Exit();
+                return;
             }
             else if(excp.GetType().ToString()=="System.ExecutionEngineException") //Handles exceptional error in the exceution engine
             {
                 MessageBox.Show( owner, STR_ERROR_EXECUTING_ENGINE, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
                 LogExceptionErrorNew(fileName,excp);
                 Application.Exit();
+                return;
             }
-            // Exit does not return at once here either, so the general message and a second log
-            // write still follow the special branches.
             if(fileName !=null)
             {
                 MessageBox.Show( owner, STR_FOLLOWING_EXCEPTION_ERROR_OCCURRED + excp.Source + "\n\n" + excp.Message + "\n\n Error details will be logged "+ " at "  + fileName, caption);
@@ -167,17 +169,19 @@ namespace Quabetro.INSITE.INSITEUtilities
 		public static void HandleExceptionError(IWin32Window owner,Exception excp,string caption) 
 		{
 			bool invReqd = false;
-			// Only the active form is checked. If no form is active, the box is shown on the
-			// calling thread even when that thread is a worker.
-			if(Form.ActiveForm != null)
+			// Only the active form is checked, and it is read once, since it changes as forms are
+			// activated. If no form is active, the box is shown on the calling thread even when
+			// that thread is a worker.
+			Form activeForm = Form.ActiveForm;
+			if(activeForm != null)
 			{
-				invReqd = Form.ActiveForm.InvokeRequired;
+				invReqd = activeForm.InvokeRequired;
 			}
 			if(invReqd)
 			{
 				// Invoke blocks the worker thread until the user closes the message box on the UI
 				// thread.
-				Form.ActiveForm.Invoke(DisplayErrorMessage,
+				activeForm.Invoke(DisplayErrorMessage,
 					new object[3]{owner,excp,caption});
 			}
 			else
@@ -205,8 +209,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             try
             {
                 // Waits up to 2000 ms for the writer lock. On timeout it throws
-                // ApplicationException, which the empty catch swallows, and then ReleaseWriterLock
-                // in finally throws because the lock is not held.
+                // ApplicationException, which the empty catch swallows, and nothing is released.
                 logLock.AcquireWriterLock( 2000 );
                 // logfileName is appended to the base path, so it must begin with a path
                 // separator, like LOG_FILE_NAME does.
@@ -228,7 +231,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     errLog.Close();
                 if (fs != null)
                     fs.Close();
-                logLock.ReleaseWriterLock();
+                if (logLock.IsWriterLockHeld)
+                    logLock.ReleaseWriterLock();
             }
 		}
         /// <summary> 
@@ -265,7 +269,8 @@ namespace Quabetro.INSITE.INSITEUtilities
 					errLog.Close();
 				if(fs!=null)
 					fs.Close();
-				logLock.ReleaseWriterLock();
+				if(logLock.IsWriterLockHeld)
+					logLock.ReleaseWriterLock();
 			}
 		}
 

@@ -56,6 +56,14 @@ namespace Quabetro.INSITE.INSITEUtilities
         public static extern IntPtr LoadString(IntPtr hmodule, int id, byte[] buf, int buflen); 
 
         /// <summary>
+        /// This method deletes a GDI object, such as a bitmap loaded by LoadBitmap
+        /// </summary>
+        /// <param name="hobject">Handle to the object</param>
+        /// <returns>Non-Zero if successful; else 0.</returns>
+        [DllImport("Gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hobject);
+
+        /// <summary>
         /// Loads a bitmap resource from a custom library/resource (dll)
         /// </summary>
         /// <param name="resourceName">Name fo the resource</param>
@@ -66,7 +74,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             
             // The key is opened outside the try, so a missing key or IDASPATH value throws to the
             // caller instead of returning null.
-            RegistryKey myKey = Registry.LocalMachine.OpenSubKey(RegistrySetting.RegBaseKey, true);
+            RegistryKey myKey = Registry.LocalMachine.OpenSubKey(RegistrySetting.RegBaseKey);
 
             if (dllPath == null)
             {
@@ -92,9 +100,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                     IntPtr hBit = ResLibWrap.LoadBitmap(hMod, resourceName);
                     if (hBit != IntPtr.Zero)
                     {
-                        // FromHbitmap makes a managed copy, so the Bitmap stays usable after
-                        // FreeLibrary runs in the finally block.
+                        // FromHbitmap makes a managed copy, so the Bitmap stays usable after the
+                        // native bitmap is deleted and FreeLibrary runs in the finally block.
                         bmp = Image.FromHbitmap(hBit);
+                        ResLibWrap.DeleteObject(hBit);
                     }
                 }
             }
@@ -162,7 +171,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
             try
             {
-                myKey = Registry.LocalMachine.OpenSubKey(RegistrySetting.RegBaseKey, true);
+                myKey = Registry.LocalMachine.OpenSubKey(RegistrySetting.RegBaseKey);
                 // A missing value makes the cast yield null and ToString throw, which the catch
                 // turns into a null result.
                 path = ((string)myKey.GetValue("CustResDllName")).ToString();
@@ -198,9 +207,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                     // LoadString is given the byte buffer size as its character count; the result
                     // is the number of characters copied, 0 when the string is not found.
                     strLen = ResLibWrap.LoadString(hMod, IDS_PRODUCT_NAME, strBuffer, bufferSize);
-                    // The bytes are decoded with code page 437 and only the first strLen bytes are
-                    // kept, so a missing string yields an empty name rather than null.
-                    productName = Encoding.GetEncoding(437).GetString(strBuffer, 0, (int)strLen);
+                    // The bytes are decoded with the system's ANSI code page, which LoadString
+                    // writes, and only the first strLen bytes are kept, so a missing string yields
+                    // an empty name rather than null.
+                    productName = Encoding.Default.GetString(strBuffer, 0, (int)strLen);
                 }
             }
             catch { }

@@ -1,6 +1,7 @@
 /*
  * Stand-in for Windows' resource loading (Kernel32 LoadLibrary/FreeLibrary, User32 LoadString/
- * LoadBitmap). A "resource library" here is a plain text file, one resource a line:
+ * LoadBitmap, and Gdi32 DeleteObject for the bitmaps LoadBitmap makes). A "resource library" here
+ * is a plain text file, one resource a line:
  *     string <id> <text>
  *     bitmap <name> <image file, relative to the resource file's folder>
  * Backslashes in the path are taken as folder separators. LoadBitmap returns a libgdiplus
@@ -20,6 +21,7 @@ typedef struct {
 
 extern int GdiplusStartup(uintptr_t *token, const gdiplus_startup_input *input, void *output);
 extern int GdipCreateBitmapFromFile(const uint16_t *filename, void **bitmap);
+extern int GdipDisposeImage(void *image);
 
 typedef struct {
     char folder[4096];
@@ -113,4 +115,9 @@ void *LoadBitmap(void *handle, const char *name)
     if (GdipCreateBitmapFromFile(wide, &bitmap) != 0)
         return NULL;
     return bitmap;
+}
+
+int DeleteObject(void *bitmap)
+{
+    return bitmap && GdipDisposeImage(bitmap) == 0;
 }
