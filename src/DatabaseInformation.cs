@@ -149,8 +149,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 					{
 						if( dsFilter.RealTime ) 
 						{
-							string strRun = AdiDB.CurrentRun;
-							runs.Add(strRun);
+							runs.Add( AdiDB.CurrentRun );
 							bRet = true;
 						}
                         else if ( ( ( dsFilter != null ) && ( ( dsFilter.RecordType == (int)IndexTypes.REMARK ) ||  ( dsFilter.RecordType == (int)IndexTypes.SURVEY ) ) ) )
@@ -230,7 +229,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 					if( dsFilter != null )
 					{
 						nFilter = dsFilter.RecordIndex;
-						bool bIncludeIndex = dsFilter.RecordIndexInclude;
 						if( !dsFilter.RecordIndexInclude ) 
 						{
 							nFilter ^= nIncludeIndex;
@@ -349,7 +347,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 		{
 			bool bRet = false;
 			AdiDataSet adiRec = null;						
-			ArrayList alRunAlias = null;			
 			StringCollection alRunNumbers = null;
 			StringCollection alDescriptions = null;										
 			AdiVarInfo[] RunNumDesc = null;
@@ -357,17 +354,17 @@ namespace Quabetro.INSITE.INSITEUtilities
 			{			
 				if( adi.CheckCommStatus() )
 				{				
-					int nFilter = 32768;					
+					int nFilter = (int)AdiBaseRecord.RecordIndexTypes.STD;					
 					if( dsFilter != null ) 
 					{
 						nFilter = dsFilter.SubRecordIndex;					
 						// A sub-record index of -1 skips the include toggle and is kept as -1.
 						if( nFilter != -1 ) 
 						{
-							int nIncludeIndex = 32768;
+							int nIncludeIndex = (int)AdiBaseRecord.RecordIndexTypes.STD;
 							if( !dsFilter.SubRecordIndexInclude ) 
 							{
-								// Toggles the 32768 bit, so an excluding filter flips that bit
+								// Toggles the STD bit, so an excluding filter flips that bit
 								// against the stored index. For example, 32769 becomes 1 and 1
 								// becomes 32769.
 								nFilter ^=  nIncludeIndex;
@@ -388,8 +385,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 					adiRec.Name = PriKey.Record;				
 					adiRec.AddVariables( RunNumDesc );
 				
-					AdiUnitInfo unitInfo = new AdiUnitInfo( "" );
-
 					adiRec.RealTimeMode = false;
 				
 					alRunNumbers = new StringCollection();
@@ -490,11 +485,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 				{
 					adiRec.Dispose();
 				}
-
-				if( alRunAlias != null ) 
-				{
-					alRunAlias.Clear();
-				}					
 
 				if( alRunNumbers != null ) 
 				{
@@ -739,8 +729,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 				varInfo = new AdiVarInfo[1];
 
 				varInfo[0] = new AdiVarInfo( "Record Type" , string.Empty , AdiVariable.VariableType.LONGINT_VARIABLE );
-				AdiRecord.OpenMode OpenMode = AdiRecord.OpenMode.READ_ONLY;				
-				recordData = new AdiDataSet(Adi, Key.Record, Key.Description, OpenMode , false , false , false );                  
+				recordData = new AdiDataSet(Adi, Key.Record, Key.Description, AdiRecord.OpenMode.READ_ONLY , false , false , false );                  
 				recordData.Well = Key.Well;				
 				recordData.Run = Adi.ConvertToRunAlias(Key.Run);
 
@@ -828,8 +817,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 			AdiDataSet recordData = null;		
 			try
 			{							
-				AdiRecord.OpenMode OpenMode = AdiRecord.OpenMode.READ_ONLY;								
-				recordData = new AdiDataSet(AdiDB, Key.Record, Key.Description, OpenMode, false, false, false);
+				recordData = new AdiDataSet(AdiDB, Key.Record, Key.Description, AdiRecord.OpenMode.READ_ONLY, false, false, false);
 
 				recordData.Well = Key.Well;				
 				recordData.Run = AdiDB.ConvertToRunAlias(Key.Run);
@@ -879,9 +867,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 				varInfo = new AdiVarInfo[1];
 				varInfo[0] = new AdiVarInfo( "Variable IName" , "" , AdiVariable.VariableType.LONGINT_VARIABLE ); 
 
-				AdiVariable variable = new AdiVariable();
-				AdiRecord.OpenMode OpenMode = AdiRecord.OpenMode.READ_ONLY;
-				recordData = new AdiDataSet(Adi , Key.Record, Key.Description, OpenMode, false, false, false);
+				recordData = new AdiDataSet(Adi , Key.Record, Key.Description, AdiRecord.OpenMode.READ_ONLY, false, false, false);
 
 				recordData.Well = Key.Well;				
 				recordData.Run = Adi.ConvertToRunAlias(Key.Run);
@@ -1773,11 +1759,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 					throw new ArgumentNullException();				
 				}
 
-				if(adi == null || record == null) 
-				{
-					throw new ArgumentNullException();				
-				}			
-
 				// Any failure while opening the record is swallowed and reads as "no well flag".
 				outRecord = new AdiRecord(adi, record, AdiRecord.OpenMode.READ_ONLY, false, false, false);
 				bRet = outRecord.WellFlag;
@@ -1955,7 +1936,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 				{
 					// Null fields are skipped, and their slots in minValues and maxValues are left
 					// unchanged.
-					tmpField = (AdiVarInfo) fields[nVars];				
+					tmpField = fields[nVars];				
 
 					if (tmpField != null) 
 					{

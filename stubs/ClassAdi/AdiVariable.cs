@@ -18,10 +18,6 @@ namespace Quabetro.INSITE.ClassAdi
 
         private string m_Format = string.Empty;
 
-        public AdiVariable()
-        {
-        }
-
         internal AdiVariable(string format)
         {
             m_Format = format;
