@@ -238,7 +238,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             // 
             this.StrictSelector.BackColor = System.Drawing.SystemColors.Window;
             this.StrictSelector.DefaultKey = null;
-            this.StrictSelector.DisplayFields = ((System.Int16)(((System.Int16)((System.Int16)(255)))));
+            this.StrictSelector.DisplayFields = 255;
             this.StrictSelector.Dock = System.Windows.Forms.DockStyle.Fill;
             this.StrictSelector.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold);
             this.StrictSelector.HideSelection = false;
@@ -326,10 +326,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             {
                 LtTreeCtrl s;
                 s = (LtTreeCtrl)sender;
-                ClassAdi.PriKey key = new ClassAdi.PriKey();
-
                 // The key read here is not passed on; the event args forwarded are the tree's own.
-                key = s.GetSelectedPriKey();
+                s.GetSelectedPriKey();
 
                 if (TreeDoubleClick != null)
                 {

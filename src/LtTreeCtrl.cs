@@ -66,10 +66,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                         PrimaryKeyOrder[i] = priKeyOrder[i];
                 }
 
-                // 254 is a bit mask over the PrimaryKeyParts values. Each part whose value bits
-                // are all present in the mask is kept, in PrimaryKeyOrder order (see
+                // ALL_KEYFIELDS is a bit mask over the PrimaryKeyParts values. Each part whose
+                // value bits are all present in the mask is kept, in PrimaryKeyOrder order (see
                 // SetActivePriKeyOrder).
-                SetActivePriKeyOrder(254);
+                SetActivePriKeyOrder((int)DataBaseConstants.KEYFIELDS.ALL_KEYFIELDS);
 
                 Nodes.Clear();
                 MenuItem miTreeCollapse = new MenuItem(InsiteConstants.MenuStrCollapse);
@@ -201,7 +201,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
                 // Subscribe to adi dll events
                 adiEventHandler = new LtAdiEventHandler(AdiDatabaseConnection);
-                AdiDatabaseConnection.EventHandler = (AdiEventHandler)adiEventHandler;
+                AdiDatabaseConnection.EventHandler = adiEventHandler;
 
                 LtAdiEventHandler.AdiDescChangeEventCallback descCB = new LtAdiEventHandler.AdiDescChangeEventCallback(OnActiveDescChangeNotification);
                 LtAdiEventHandler.AdiWellChangeEventCallback wellCB = new LtAdiEventHandler.AdiWellChangeEventCallback(this.OnActiveWellChangeNotification);
@@ -576,7 +576,7 @@ namespace Quabetro.INSITE.INSITEUtilities
 
             try
             {
-                string wellName = AdiDatabaseConnection.GetCurrentPass();
+                string currentPass = AdiDatabaseConnection.GetCurrentPass();
                 arrDescNames = new List<string>();
                 SetPriKey(treeNode);
                 bStatus = DatabaseInformation.GetDescriptions(AdiDatabaseConnection, priKey, DataFilter, ref arrDescNames);
@@ -591,7 +591,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                         SetPriKey(descNode);
 
                         // With no current pass, every description is shown as inactive.
-                        if (wellName == null || DatabaseInformation.IsActiveDesc(AdiDatabaseConnection, CurrentPrimaryKey) == false)
+                        if (currentPass == null || DatabaseInformation.IsActiveDesc(AdiDatabaseConnection, CurrentPrimaryKey) == false)
                         {
                             descNode.NodeFont = m_NodeFont;
                         }
@@ -1021,7 +1021,6 @@ namespace Quabetro.INSITE.INSITEUtilities
 
             try
             {
-                TreeNode node = GetNodeAt(e.X, e.Y);
                 base.OnMouseUp(e);
             }
             catch
@@ -1361,14 +1360,14 @@ namespace Quabetro.INSITE.INSITEUtilities
             if (m_bDisposed)
                 throw new ObjectDisposedException(this.Name);
 
-            FindVarDlg m_findVarDlg = null;
+            FindVarDlg findVarDlg = null;
             try
             {
-                m_findVarDlg = new FindVarDlg(m_FindVarData);
-                DialogResult findDialogResult = m_findVarDlg.ShowDialog(this);
+                findVarDlg = new FindVarDlg(m_FindVarData);
+                DialogResult findDialogResult = findVarDlg.ShowDialog(this);
                 if (findDialogResult == DialogResult.OK)
                 {
-                    m_FindVarData = m_findVarDlg.GetFindVarData();
+                    m_FindVarData = findVarDlg.GetFindVarData();
                 }
                 if (findDialogResult == DialogResult.OK)
                 {
@@ -1382,8 +1381,8 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             finally
             {
-                if (m_findVarDlg != null)
-                    m_findVarDlg.Dispose();
+                if (findVarDlg != null)
+                    findVarDlg.Dispose();
             }
         }
         #endregion
@@ -1633,7 +1632,7 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// nothing is selected. Searching up with no selection reports no match straight away.
         /// Matching nodes are selected by the branch searches.
         /// </summary>
-        public bool SearchForVariable(FindVarData m_FindVarData)
+        public bool SearchForVariable(FindVarData findVarData)
         {
             if (m_bDisposed)
                 throw new ObjectDisposedException(this.Name);
@@ -1647,7 +1646,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 if (node == null && Nodes != null && Nodes.Count > 0)
                 {
                     node = Nodes[0];
-                    if (m_FindVarData.Direction == FindVarData.SearchDirection.UP)
+                    if (findVarData.Direction == FindVarData.SearchDirection.UP)
                     {
                         MessageBox.Show(InsiteConstants.MSG_NO_MATCH_FOUND);
                         return searched;
@@ -1656,13 +1655,13 @@ namespace Quabetro.INSITE.INSITEUtilities
 
                 if (node != null)
                 {
-                    if (m_FindVarData.Direction == FindVarData.SearchDirection.UP)
+                    if (findVarData.Direction == FindVarData.SearchDirection.UP)
                     {
-                        searched = SearchUp(m_FindVarData, node);
+                        searched = SearchUp(findVarData, node);
                     }
                     else
                     {
-                        searched = SearchDown(m_FindVarData, node);
+                        searched = SearchDown(findVarData, node);
                     }
                 }
             }
@@ -1752,7 +1751,7 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// Searches the start branch, then moves to earlier siblings or to the parent's previous
         /// sibling, until it reaches the root.
         /// </summary>
-        private bool SearchUp(FindVarData m_FindVarData, TreeNode startNode)
+        private bool SearchUp(FindVarData findVarData, TreeNode startNode)
         {
             if (m_bDisposed)
                 throw new ObjectDisposedException(this.Name);
@@ -1760,7 +1759,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             bool found = false;
             try
             {
-                if (SearchBranchUp(m_FindVarData, startNode))
+                if (SearchBranchUp(findVarData, startNode))
                 {
                     return true;
                 }
@@ -1773,7 +1772,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     else
                         node = node.Parent.PrevNode;
 
-                    if (node != null && SearchUp(m_FindVarData, node))
+                    if (node != null && SearchUp(findVarData, node))
                     {
                         found = true;
                         break;

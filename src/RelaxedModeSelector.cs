@@ -41,12 +41,12 @@ namespace Quabetro.INSITE.INSITEUtilities
         private ClassAdi.PriKey DefaultPrimaryKey = null;
         private ClassAdi.PriKey CurrentPrimaryKey = new ClassAdi.PriKey();
         private bool UpdateOrderFlag;
-        private int DisplayKeyFlag = 254;
+        private int DisplayKeyFlag = (int)DataBaseConstants.KEYFIELDS.ALL_KEYFIELDS;
         private int m_dyControl;
         private int m_dyLabel;
-        private Point TopLoation = new Point(0, 0);
+        private Point TopLocation = new Point(0, 0);
         private Point NextLocation = new Point(0, 0);
-        private Point TopLoationLabel = new Point(0, 0);
+        private Point TopLocationLabel = new Point(0, 0);
         private Point NextLocationLabel = new Point(0, 0);
         private Label RecordLabel;
         private Label DescriptionLabel;
@@ -164,7 +164,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     adiEventHandler = null;
                 }
                 adiEventHandler = new LtAdiEventHandler(m_AdiDB);
-                m_AdiDB.EventHandler = adiEventHandler as AdiEventHandler;
+                m_AdiDB.EventHandler = adiEventHandler;
                 adiEventHandler.ServerDownEvent += new AdiEventHandler.OnServerDownHandler(this.OnServerDownNotification);
                 adiEventHandler.ServerReconnectEvent += new AdiEventHandler.OnServerReconnectHandler(this.OnServerReconnectNotification);
 
@@ -247,7 +247,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 m_AdiDB.Initialize(serverName, true);
 
                 adiEventHandler = new LtAdiEventHandler(m_AdiDB);
-                m_AdiDB.EventHandler = adiEventHandler as AdiEventHandler;
+                m_AdiDB.EventHandler = adiEventHandler;
                 adiEventHandler.ServerDownEvent += new AdiEventHandler.OnServerDownHandler(this.OnServerDownNotification);
                 adiEventHandler.ServerReconnectEvent += new AdiEventHandler.OnServerReconnectHandler(this.OnServerReconnectNotification);
             }
@@ -308,7 +308,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                     // A part stays active only when all its bits are in the mask. For example,
                     // with fields = WELL | RECORD the active order keeps just those two, in
                     // CurrentPrimaryKeyOrder's sequence.
-                    if ((DataBaseConstants.KEYFIELDS)(fields & (int)CurrentPrimaryKeyOrder[i]) == (DataBaseConstants.KEYFIELDS)((int)CurrentPrimaryKeyOrder[i]))
+                    if ((fields & (int)CurrentPrimaryKeyOrder[i]) == (int)CurrentPrimaryKeyOrder[i])
                     {
                         tmpPrmKeyOrder.Add(CurrentPrimaryKeyOrder[i]);
                     }
@@ -347,16 +347,16 @@ namespace Quabetro.INSITE.INSITEUtilities
                 // originals.
                 if (!UpdateOrderFlag)
                 {
-                    TopLoation = WellCombobox.Location;
+                    TopLocation = WellCombobox.Location;
                     NextLocation = RunCombobox.Location;
                     // With the designer values Well at y=8 and Run at y=38, the row step is 30 px.
-                    m_dyControl = NextLocation.Y - TopLoation.Y;
+                    m_dyControl = NextLocation.Y - TopLocation.Y;
 
-                    TopLoationLabel = WellLabel.Location;
+                    TopLocationLabel = WellLabel.Location;
                     NextLocationLabel = RunLabel.Location;
                     // The label step is taken from the combo box positions as well; the designer
                     // gives both the same 30 px spacing.
-                    m_dyLabel = NextLocation.Y - TopLoation.Y;
+                    m_dyLabel = NextLocation.Y - TopLocation.Y;
                     UpdateOrderFlag = true;
                 }
 
@@ -370,29 +370,29 @@ namespace Quabetro.INSITE.INSITEUtilities
                     {
                         case ClassAdi.PriKey.PrimaryKeyParts.WELL:
                             {
-                                WellCombobox.Location = new Point(WellCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                WellLabel.Location = new Point(WellLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                WellCombobox.Location = new Point(WellCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                WellLabel.Location = new Point(WellLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
                         case ClassAdi.PriKey.PrimaryKeyParts.RUN:
                             {
-                                RunCombobox.Location = new Point(RunCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                RunLabel.Location = new Point(RunLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                RunCombobox.Location = new Point(RunCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                RunLabel.Location = new Point(RunLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
                         case ClassAdi.PriKey.PrimaryKeyParts.RECORD:
                             {
-                                RecordCombobox.Location = new Point(RecordCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                RecordLabel.Location = new Point(RecordLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                RecordCombobox.Location = new Point(RecordCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                RecordLabel.Location = new Point(RecordLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
                         case ClassAdi.PriKey.PrimaryKeyParts.DESCRIPTION:
                             {
-                                DescriptionCombobox.Location = new Point(DescriptionCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                DescriptionLabel.Location = new Point(DescriptionLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                DescriptionCombobox.Location = new Point(DescriptionCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                DescriptionLabel.Location = new Point(DescriptionLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
@@ -401,22 +401,22 @@ namespace Quabetro.INSITE.INSITEUtilities
                             // descriptor; otherwise later rows move up into its place.
                             if (CurrentPrimaryKey.IsRunDescriptor)
                             {
-                                SubRecordCombobox.Location = new Point(SubRecordCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                SubRecordLabel.Location = new Point(SubRecordLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                SubRecordCombobox.Location = new Point(SubRecordCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                SubRecordLabel.Location = new Point(SubRecordLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                                 currentOrder++;
                             }
                             break;
                         case ClassAdi.PriKey.PrimaryKeyParts.VARIABLE:
                             {
-                                VariableCombobox.Location = new Point(VariableCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                VariableLabel.Location = new Point(VariableLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                VariableCombobox.Location = new Point(VariableCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                VariableLabel.Location = new Point(VariableLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
                         case ClassAdi.PriKey.PrimaryKeyParts.ACTIVITY:
                             {
-                                ActivityCombobox.Location = new Point(ActivityCombobox.Location.X, TopLoation.Y + (currentOrder * m_dyControl));
-                                ActivityLabel.Location = new Point(ActivityLabel.Location.X, TopLoationLabel.Y + (currentOrder * m_dyLabel));
+                                ActivityCombobox.Location = new Point(ActivityCombobox.Location.X, TopLocation.Y + (currentOrder * m_dyControl));
+                                ActivityLabel.Location = new Point(ActivityLabel.Location.X, TopLocationLabel.Y + (currentOrder * m_dyLabel));
                             }
                             currentOrder++;
                             break;
@@ -775,7 +775,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             if (m_bDisposed) throw new ObjectDisposedException(this.Name);
             if (!m_AdiDB.IsConnected()) return;
 
-                List<string> localSubList = null;
+                List<string> localDescriptionList = null;
                 try
                 {
                     string well = GetSelectedWell();
@@ -790,16 +790,16 @@ namespace Quabetro.INSITE.INSITEUtilities
                         {
                             well = m_AdiDB.CurrentWell;
                         }
-                        localSubList = new List<string>();
-                        DatabaseInformation.GetDescriptionsForRelaxed(m_AdiDB,well ,record ,DataFilter ,ref localSubList);
+                        localDescriptionList = new List<string>();
+                        DatabaseInformation.GetDescriptionsForRelaxed(m_AdiDB,well ,record ,DataFilter ,ref localDescriptionList);
                         if (DataFilter != null)
                         {
                             if (DataFilter.ShowActiveDescriptionString)
                             {
-                                localSubList.Insert(0, ActiveDescriptionString);
+                                localDescriptionList.Insert(0, ActiveDescriptionString);
                             }
                         }
-                        InitDataComboBox(DescriptionCombobox, localSubList);
+                        InitDataComboBox(DescriptionCombobox, localDescriptionList);
 
                         if (DefaultKey != null)
                         {
@@ -813,10 +813,10 @@ namespace Quabetro.INSITE.INSITEUtilities
                 }
                 finally
                 {
-                    if (localSubList != null)
+                    if (localDescriptionList != null)
                     {
-                        localSubList.Clear();
-                        localSubList = null;
+                        localDescriptionList.Clear();
+                        localDescriptionList = null;
                     }
                 }
         }
@@ -1071,16 +1071,16 @@ namespace Quabetro.INSITE.INSITEUtilities
         public string GetSelectedDescription()
         {
             if (m_bDisposed) throw new ObjectDisposedException(this.Name);
-            string strVariable = null;
+            string strDescription = null;
             try
             {
-                strVariable = DescriptionCombobox.Text;
+                strDescription = DescriptionCombobox.Text;
             }
             catch
             {
                 throw;
             }
-            return (strVariable);
+            return (strDescription);
         }
         /// <summary>
         /// This method returns the selected sub record
