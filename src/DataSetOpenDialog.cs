@@ -293,18 +293,18 @@ namespace Quabetro.INSITE.INSITEUtilities
 				private string m_Server = "-Local-";
         private void OnApply(object sender, EventArgs e)
         {
-            PriKey splPriKey = GetSelectedPriKey();
-            if(splPriKey == null)
+            PriKey key = GetSelectedPriKey();
+            if(key == null)
             {
                 System.Windows.Forms.MessageBox.Show(this, STR_Message_UndefinedKey, "Error");
                 return;
             }
             // Apply fires only when all four key parts are set: well run record, description,
             // rigid sonde surrogate and presentation name. The message names only the first two.
-            if( ((splPriKey.Status & ClassAdi.PriKey.KeyStatus.STATUS_WELL_RUN_RECORD) == ClassAdi.PriKey.KeyStatus.STATUS_WELL_RUN_RECORD) &&
-                ((splPriKey.Status & ClassAdi.PriKey.KeyStatus.STATUS_DESCRIPTION) == ClassAdi.PriKey.KeyStatus.STATUS_DESCRIPTION) && 
-                ((splPriKey.Status & ClassAdi.PriKey.KeyStatus.STATUS_RIGID_SONDE_SURROGATE) == ClassAdi.PriKey.KeyStatus.STATUS_RIGID_SONDE_SURROGATE) &&
-                ((splPriKey.Status & ClassAdi.PriKey.KeyStatus.STATUS_PRESENTATION_NAME) == ClassAdi.PriKey.KeyStatus.STATUS_PRESENTATION_NAME) )
+            if( ((key.Status & ClassAdi.PriKey.KeyStatus.STATUS_WELL_RUN_RECORD) == ClassAdi.PriKey.KeyStatus.STATUS_WELL_RUN_RECORD) &&
+                ((key.Status & ClassAdi.PriKey.KeyStatus.STATUS_DESCRIPTION) == ClassAdi.PriKey.KeyStatus.STATUS_DESCRIPTION) && 
+                ((key.Status & ClassAdi.PriKey.KeyStatus.STATUS_RIGID_SONDE_SURROGATE) == ClassAdi.PriKey.KeyStatus.STATUS_RIGID_SONDE_SURROGATE) &&
+                ((key.Status & ClassAdi.PriKey.KeyStatus.STATUS_PRESENTATION_NAME) == ClassAdi.PriKey.KeyStatus.STATUS_PRESENTATION_NAME) )
             {   
                 if(OnApplyHandler != null)
                     OnApplyHandler(this, e);

@@ -22,8 +22,8 @@ namespace Quabetro.INSITE.INSITEUtilities
         private PictureBox pbBrowse;
         private NetworkResources _netR;
         private string _userDomain;
-        private string _serverName;
-        private bool _status;
+        private string _domainName;
+        private bool _domainsListed;
         private System.Threading.Thread _domainThread;
         private System.Threading.Thread _mainThread;
         private System.Threading.Thread _testThread;
@@ -294,8 +294,8 @@ namespace Quabetro.INSITE.INSITEUtilities
                     this.Invoke( (MethodInvoker)delegate
                     {
                         cbBrowse.BeginUpdate();
-                        // _status is still false here, so the SelectedIndexChanged events raised by
-                        // binding and selecting do not start a second server lookup.
+                        // _domainsListed is still false here, so the SelectedIndexChanged events
+                        // raised by binding and selecting do not start a second server lookup.
                         cbBrowse.DataSource = domains;
                         // Returns -1 when the user's domain is not in the list, and setting
                         // SelectedIndex to -1 leaves nothing selected.
@@ -327,7 +327,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                         lvServers.EndUpdate();
                         // Combo box changes reload the server list only from here on; if no
                         // domains came back, they never do.
-                        _status = true;
+                        _domainsListed = true;
                     } );
                     servers = null;
                 }
@@ -354,14 +354,14 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// <param name="e">EventArgs</param>
         private void cbBrowse_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            if( _status )
+            if( _domainsListed )
             {
                 lvServers.Items.Clear();
                 buttonTestAll.Enabled = false;
                 buttonTest.Enabled = false;
                 OkButton.Enabled = false;
                 // GetServerNames reads this field on the worker thread as the domain to list.
-                _serverName = cbBrowse.Text;
+                _domainName = cbBrowse.Text;
                 UpdateServerNames();
             }
         }
@@ -380,13 +380,13 @@ namespace Quabetro.INSITE.INSITEUtilities
             try
             {
                 this.Invoke( (MethodInvoker)PlayAnimation );
-                string      domain = _serverName;
+                string      domain = _domainName;
                 string[]    servers = _netR.GetServerNames( domain );
                 // The list is filled on the dialog's thread, and only with the servers of the
                 // domain chosen last: a lookup overtaken by another change of domain is dropped.
                 this.Invoke( (MethodInvoker)delegate
                 {
-                    if( domain != _serverName )
+                    if( domain != _domainName )
                     {
                         return;
                     }
