@@ -287,7 +287,7 @@ namespace Quabetro.INSITE.INSITEUtilities
             }
             //  Calculate the detlaX for the entire vector that is VectorEnd - VectorStart / Number of bits in the Vector//
             double deltaX = (m_dXEnd - m_dXStart) / nBins;
-            bool boolSeriesWarn = false;
+            bool bIndexFound = false;
             //  Calculate the begin index by comparing the vector start and end values to the start and end values of the vector//
             //  if the dStart is greater than the vector start + the delta and dStart is less than the vector start + (delta + newDelta)
             //  then begin the the index// if the end index intersects the begin index equal to zero// if end index is equal to vector start + delta
@@ -300,28 +300,28 @@ namespace Quabetro.INSITE.INSITEUtilities
                     nIndexBegin = i;
                     if (dStart == (i + 1) * deltaX + m_dXStart)
                         nIndexBegin++;
-                    boolSeriesWarn = true;
+                    bIndexFound = true;
                     break;
                 }
             }
-            if (!boolSeriesWarn)
+            if (!bIndexFound)
                 return false;
             //  Calculate the end index by comparing the vector start and end values to the start and end values of the vector//
             //  if the dEnd is greater than the vector start + the delta and dEnd is less than the vector start + (delta + newDelta)
             //  then begin the the index// if the end index intersects the begin index equal to zero// if end index is equal to vector start + delta
             //  then begin index is advanced to point to the next bit// i.e nIndexBegin++ as this value is used to compute the weight which is
             //  numerator deltaX - partialDelta (proportion)//
-            boolSeriesWarn = false;
+            bIndexFound = false;
             for (int i = 0; i < nBins; i++)
             {
                 if (dEnd >= (i * deltaX + m_dXStart) && dEnd <= ((i + 1) * deltaX + m_dXStart))
                 {
                     nIndexEnd = i;
-                    boolSeriesWarn = true;
+                    bIndexFound = true;
                     break;
                 }
             }
-            if (!boolSeriesWarn)
+            if (!bIndexFound)
                 return false;
             //  If the begin index and end index computed do not fall in the range of the bit values , return from the call//
             if (nIndexBegin < 0 || nIndexEnd > nBins)
@@ -349,10 +349,10 @@ namespace Quabetro.INSITE.INSITEUtilities
             else
             {
                 // calculate the detal between start and end//
-                double deltaa = (nIndexBegin) * deltaX + m_dXStart;
-                double deltaStart = deltaa + deltaX;
-                // compute the dWeight Begin = deltaStart = dEnd / deltStart - deltaa//
-                dWeightBegin = ((dEnd - dStart) / ((deltaStart) - (deltaa)));
+                double partialDelta = (nIndexBegin) * deltaX + m_dXStart;
+                double deltaStart = partialDelta + deltaX;
+                // compute the dWeight Begin = deltaStart = dEnd / deltStart - partialDelta//
+                dWeightBegin = ((dEnd - dStart) / ((deltaStart) - (partialDelta)));
                 dWeightEnd = 0;
             }
 

@@ -110,25 +110,25 @@ namespace Quabetro.INSITE.INSITEUtilities
 
         public static void ShowExceptionMessage(IWin32Window owner, Exception excp, string caption, string fileName)
         {
-            // Every branch logs through LogExceptionErrorNew to the given file.
+            // Every branch logs through LogExceptionErrorToFile to the given file.
             if(excp.GetType().ToString()=="System.OutOfMemoryException") //Handling memory problems
             {
                 MessageBox.Show( owner, STR_ERROR_SYSTEM_OUT_OF_MEMORY, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
-                LogExceptionErrorNew(fileName,excp);
+                LogExceptionErrorToFile(fileName,excp);
                 Application.Exit();
                 return;
             }
             else if(excp.GetType().ToString()=="System.ExecutionEngineException") //Handles exceptional error in the exceution engine
             {
                 MessageBox.Show( owner, STR_ERROR_EXECUTING_ENGINE, caption, MessageBoxButtons.OK, MessageBoxIcon.Error );
-                LogExceptionErrorNew(fileName,excp);
+                LogExceptionErrorToFile(fileName,excp);
                 Application.Exit();
                 return;
             }
             if(fileName !=null)
             {
                 MessageBox.Show( owner, STR_FOLLOWING_EXCEPTION_ERROR_OCCURRED + excp.Source + "\n\n" + excp.Message + "\n\n Error details will be logged "+ " at "  + fileName, caption);
-                LogExceptionErrorNew(fileName,excp);
+                LogExceptionErrorToFile(fileName,excp);
             }
             else
                 MessageBox.Show( owner, STR_FOLLOWING_EXCEPTION_ERROR_OCCURRED + excp.Source + "\n\n" + excp.Message, caption);
@@ -202,7 +202,7 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// exception to log
         /// </param>
         
-        private static void LogExceptionErrorNew(string logfileName,Exception excp)
+        private static void LogExceptionErrorToFile(string logfileName,Exception excp)
 		{
             TextWriterTraceListener errLog=null;
             FileStream fs = null;

@@ -70,16 +70,11 @@ namespace Quabetro.INSITE.INSITEUtilities
         /// <returns></returns>
         public static Bitmap GetBitmapResource(string resourceName)
         {
-            string dllPath   = null;
-            
             // The key is opened outside the try, so a missing key or IDASPATH value throws to the
             // caller instead of returning null.
             RegistryKey myKey = Registry.LocalMachine.OpenSubKey(RegistrySetting.RegBaseKey);
 
-            if (dllPath == null)
-            {
-                dllPath   = (string)myKey.GetValue("IDASPATH");
-            }
+            string dllPath   = (string)myKey.GetValue("IDASPATH");
 
             // The registry path is joined directly with the leading backslash of
             // DefResourceModule, so IDASPATH should not end with a separator.
@@ -201,7 +196,7 @@ namespace Quabetro.INSITE.INSITEUtilities
                 if (custResDllName != null)
                 {
                     int bufferSize = 80;
-                    byte[] strBuffer = new byte[80];
+                    byte[] strBuffer = new byte[bufferSize];
 
                     hMod   = ResLibWrap.LoadLibrary(custResDllName);
                     // LoadString is given the byte buffer size as its character count; the result
